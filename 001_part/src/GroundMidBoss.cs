@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GroundMidBoss : MonoBehaviour {
+
+    //CountTouchCamera
+    private int ndTrigger;
+    /// <summary>
+    /// The camera must enter twice before the ground is looped, then the count resets.
+    /// </summary>
+    void OnTriggerEnter2D(Collider2D coll)
+    {
+        if (coll.gameObject.tag == "MainCamera")
+        {
+            ndTrigger++;
+            if (ndTrigger == 2)
+            {
+                // Expects LoopMapForBoss three parents up.
+                gameObject.transform.parent.parent.parent.GetComponent<LoopMapForBoss>().LoopGround(gameObject);
+                ndTrigger = 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class cls_public : MonoBehaviour {
+	 /// <summary>
+	 /// Calls the current Android activity's showDialogGame method, so this works only in an
+	 /// Android build.
+	 /// </summary>
+	 public static void ExitGame()
+	{
+		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		jo.Call("showDialogGame");
+	}
+
+
+
+	
+	public static void ShowAdmodFull()
+	{
+	}
+	
+	public static string getEmail()
+	{
+		string str = string.Empty;
+		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		str = jo.Call<string>("getEmail");
+		return str;
+	}
+	
+	public static string getName()
+	{
+		string str = string.Empty;
+		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		 str = jo.Call<string>("getName");
+		// The returned name is saved under the "_pf_email" preference key before it is returned.
+		PlayerPrefs.SetString("_pf_email",str);
+		return str;
+	}
+}

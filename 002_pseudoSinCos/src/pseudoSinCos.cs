@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace pseudoSinCos{
+public class PseudoSinCos  
+{
+	/// <summary>
+	/// Null until initPseudoSinCos runs; indices 0 to 359.
+	/// </summary>
+	public static float[] SinArray;
+	public static float[] CosArray;
+	
+	public  static void initPseudoSinCos ()
+	{
+		SinArray = new float[360];
+		CosArray = new float[360];
+			
+			for (int angle = 0; angle < 360; angle++)
+			{
+				// 0.017453292 is pi/180, converting whole degrees to radians.
+				SinArray[angle] = Mathf.Sin(angle * 0.017453292f);
+				CosArray[angle] = Mathf.Cos(angle * 0.017453292f);
+			}
+	}
+}
+}
