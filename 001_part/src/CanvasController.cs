@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Assets.Scripts.Logic;
 using Assets.Scripts.Select;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,5 @@
+public enum StateMove {
+	Back,
+	Front,
+	Idle
+}

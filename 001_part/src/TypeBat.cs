@@ -1,0 +1,6 @@
+public enum TypeBat {
+	BatBlue,
+	BatRed,
+	BatYellow,
+	Eagle
+}

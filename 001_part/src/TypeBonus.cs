@@ -1,0 +1,5 @@
+public enum TypeBonus {
+	Health,
+	Coin,
+	ChickenLeg
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class GameScene
+{
+    public static void Build()
+    {
+    }
+}
