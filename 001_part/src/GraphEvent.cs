@@ -268,8 +268,8 @@ public class HighScore : MonoBehaviour
 
     IEnumerator finish(float value, Image img, InfoPlayer _player, bool last = false)
     {
-        float delta = Time.deltaTime * 4;
-        yield return new WaitForSeconds(Time.deltaTime); 
+        float delta = Time.unscaledDeltaTime * 4;
+        yield return null;
         if (value < 1)
         {
             value += delta;

@@ -48,6 +48,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Start for active scripts not started yet; answers the active scripts.</summary>
+        internal static List<MonoBehaviour> StartScripts()
+        {
+            List<MonoBehaviour> scripts = Scripts();
+            foreach (MonoBehaviour script in scripts.Where(s => !s.started && s.enabled))
+            {
+                script.started = true;
+                script.Message("Start");
+            }
+            return scripts;
+        }
+
         static void Each(List<MonoBehaviour> scripts, string message)
         {
             foreach (MonoBehaviour script in scripts)
@@ -63,12 +75,7 @@ namespace UnityEngine
         {
             frameCount++;
             Input.Advance();
-            List<MonoBehaviour> scripts = Scripts();
-            foreach (MonoBehaviour script in scripts.Where(s => !s.started && s.enabled))
-            {
-                script.started = true;
-                script.Message("Start");
-            }
+            List<MonoBehaviour> scripts = StartScripts();
             if (Time.timeScale > 0)
             {
                 Each(scripts, "FixedUpdate");
@@ -255,6 +262,7 @@ namespace UnityEngine
         public static bool Click(string name)
         {
             GameObject go = Engine.Scene().FirstOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<UI.Button>() != null);
+            Engine.StartScripts();
             UI.Image image = go?.GetComponent<UI.Image>();
             if (go == null || (image != null && !image.raycastTarget))
             {

@@ -516,7 +516,7 @@ namespace UnityEngine
                     waited += Time.deltaTime;
                     return waited >= wait.seconds;
                 case WWW www:
-                    return www.isDone;
+                    return www.Finish();
                 case Coroutine other:
                     return other.done;
                 default:

@@ -170,6 +170,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Waits for the answer: the host's frames run faster than real time.</summary>
+        internal bool Finish()
+        {
+            request.Wait();
+            return true;
+        }
+
         public bool isDone { get { return request.IsCompleted; } }
         public string text { get { return request.Result.text; } }
         public string error { get { return request.Result.error; } }
