@@ -514,7 +514,7 @@ namespace UnityEngine
             {
                 case WaitForSeconds wait:
                     waited += Time.deltaTime;
-                    return waited >= wait.seconds;
+                    return waited >= wait.seconds - 1e-4f;
                 case WWW www:
                     return www.isDone;
                 case Coroutine other:
