@@ -1,5 +1,5 @@
-// Stand-in of the Unity engine (not Unity): objects, components, cloning and the frame loop, only
-// as far as the game's scripts use them. Written from the scripts' calls and DESIGN.md.
+// Stand-in of the Unity engine (not Unity): objects, components, cloning, messages and coroutines, only
+// as far as the game's scripts use them. A script's exception is logged and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -452,8 +452,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
+                Debug.LogError(e.InnerException);
+                return;
             }
             if (result is IEnumerator routine)
             {
@@ -497,7 +497,17 @@ namespace UnityEngine
         /// <summary>Runs to the next yield; false once finished.</summary>
         internal bool Step()
         {
-            if (!routine.MoveNext())
+            bool more;
+            try
+            {
+                more = routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+                more = false;
+            }
+            if (!more)
             {
                 done = true;
                 Engine.coroutines.Remove(this);
