@@ -146,6 +146,7 @@ public class MenuTests
         Assert.Equal(android ? "x@y" : "", HighScore.getEmail());
         Assert.Equal(android ? "x@y" : "", PlayerPrefs.GetString(Global._pf_email));
         Assert.Equal(("x@y", "Ann"), (cls_public.getEmail(), cls_public.getName()));
+        Assert.Equal("Ann", PlayerPrefs.GetString(Global._pf_email));
         cls_public.ExitGame();
         Assert.Equal(1, dialogs);
     }

@@ -34,8 +34,7 @@ public class cls_public : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		 str = jo.Call<string>("getName");
-		// The returned name is saved under the "_pf_email" preference key before it is returned.
-		PlayerPrefs.SetString("_pf_email",str);
+		PlayerPrefs.SetString(Global._pf_email,str);
 		return str;
 	}
 }
