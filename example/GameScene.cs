@@ -210,8 +210,8 @@ public static class GameScene
         starts = new GameObject[4];
         for (int i = 0; i < starts.Length; i++)
         {
-            LoopMap map = Map("Start" + i, -12);
-            float end = Run(map, 0, 9);
+            LoopMap map = Map("Start" + i, -12.5f);
+            float end = Run(map, 0, 10);
             Coins(map, 8, 14);
             Spawn(map, "Decorate", 4, Top + 0.5f);
             Spawn(map, i % 2 == 0 ? "Torch" : "HangingLight", 11, Top + 1.5f);
@@ -240,7 +240,7 @@ public static class GameScene
     static GameObject[] Level(int level)
     {
         var pieces = new List<GameObject>();
-        float x = -12 + 1.9775f + 1.985f * 9;
+        float x = -12.5f + 1.9775f + 1.985f * 10;
         int count = level == 4 ? 9 : 3 + level % 3;
         for (int j = 0; j < count; j++)
         {
@@ -289,7 +289,7 @@ public static class GameScene
                 break;
             case 3:
                 map.prefNail = EnemyPrefabs.Make("Nail");
-                map.pointSpawnNail = new[] { Point(map, "Nail", o + 7, Top + 0.25f) };
+                map.pointSpawnNail = new[] { Point(map, "Nail", o + 7, Top + 0.15f) };
                 map.prefObstacleFire = ObjectPrefabs.Make("ObstacleFire");
                 map.prefObstacleGreen = ObjectPrefabs.Make("ObstacleGreen");
                 map.pointSpawnObstacle = new[] { Point(map, "Obstacle", o + 5, Top + 0.4f), Point(map, "Obstacle", o + 8.5f, Top + 0.4f) };

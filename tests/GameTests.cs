@@ -1,0 +1,330 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameTests
+{
+    public GameTests()
+    {
+        CanvasController.isGameOverOrNext = false;
+    }
+
+    static CanvasController Hud => Host.Find("Canvas").GetComponent<CanvasController>();
+
+    static Player Hero => Host.Find("Player").GetComponent<Player>();
+
+    static Transform Cam => Host.Find("Main Camera").transform;
+
+    static T Of<T>(string name) => Host.Find(name).GetComponent<T>();
+
+    static string Text(GameObject panel, string child) => panel.transform.FindChild(child).GetComponent<Text>().text;
+
+    static string Server(string url) => new WWW(url).text;
+
+    static string ServerScore() => Server(string.Format(Global.url_get, Global.id) + SystemInfo.deviceUniqueIdentifier);
+
+    static void Play(int level, float seconds)
+    {
+        Example.Start("Game", level);
+        Host.Run(seconds);
+    }
+
+    static void Die(int times)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            Hud.PlayerDie();
+        }
+    }
+
+    /// <summary>A trigger with the tag, put on the player for a frame.</summary>
+    static GameObject Touch(Player hero, string tag)
+    {
+        GameObject thing = new GameObject(tag) { tag = tag };
+        thing.AddComponent<BoxCollider2D>().isTrigger = true;
+        thing.transform.position = hero.transform.position;
+        Host.Frame();
+        return thing;
+    }
+
+    /// <summary>Holds the camera still and sweeps it right to x, as a run would.</summary>
+    static void Sweep(float x)
+    {
+        CameraController.stateMove = StateMove.Idle;
+        while (Cam.position.x < x)
+        {
+            Cam.position += new Vector3(0.1f, 0);
+            Host.Frame();
+        }
+    }
+
+    [Fact]
+    public void G1_camera_pans_left_then_breaks_the_door_starts_the_run_and_follows_the_player()
+    {
+        Play(1, 1);
+        Assert.Equal(-1, Cam.position.x, 1);
+        Assert.Equal(1, Of<AudioSource>("Main Camera").plays);
+        Assert.False(Host.Click("btnAttackHor"));
+        Host.Run(0.7f);
+        Assert.Equal("doorBroken", Of<SpriteRenderer>("Door").sprite.name);
+        Assert.True(Host.Find("Door").transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal((StateRun.RunToWard, 4), (Hero.stateRun, Hero.GetStateAttack()));
+        Assert.True(Host.Click("btnAttackHor"));
+        Host.Run(2);
+        Assert.InRange(Cam.position.x - Hero.transform.position.x, 3, 4.5f);
+        GameObject piece = Host.Find("Door").transform.GetChild(0).gameObject;
+        piece.transform.position = Cam.position + new Vector3(-8, 0, 10);
+        Host.Frame();
+        Assert.True(piece == null);
+    }
+
+    [Fact]
+    public void G2_player_runs_on_the_ground_picks_up_coins_jumps_bursts_on_landing_and_dies_in_fire()
+    {
+        Play(1, 2.6f);
+        Player hero = Hero;
+        Assert.True(hero.IsGround());
+        Assert.InRange(hero.transform.position.x, -4, -3.6f);
+        GameObject coin = Touch(hero, "Coin");
+        Assert.True(coin == null);
+        Assert.Equal("1", Hud.txtCoin.text);
+        Assert.NotNull(Host.Find("CoinExplosion(Clone)"));
+        Assert.True(Host.Click("btnAttackVer"));
+        hero.SendMessage("AddForceVertical");
+        Host.Run(0.3f);
+        Assert.False(hero.IsGround());
+        Assert.True(Host.RunUntil(() => hero.IsGround(), 2));
+        Assert.Equal(0, hero.GetStateAttack());
+        Assert.NotNull(Host.Find("Burst(Clone)"));
+        Touch(hero, "Fire");
+        Assert.Equal(9, Hud.GetLife());
+    }
+
+    [Fact]
+    public void G3_hud_shows_the_level_counts_coins_pauses_on_escape_and_freezes_into_game_over_at_no_life()
+    {
+        Play(3, 0.1f);
+        CanvasController hud = Hud;
+        Assert.Equal("Level 3", hud.txtLevel.text);
+        hud.AddCoin();
+        Assert.Equal("1", hud.txtCoin.text);
+        hud.AddCoin(20);
+        Host.Run(1);
+        Assert.Equal("21", hud.txtCoin.text);
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(hud.pPause.activeSelf && hud.pFade.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0, PlayerPrefs.GetInt("sound"));
+        Host.Click("Continue");
+        hud.pPause.SendMessage("AfterAnimation");
+        Die(10);
+        Host.Frame();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(hud.pGamOver.activeSelf && hud.pFade.activeSelf);
+        Assert.Equal("Your score : 21", Text(hud.pGamOver, "txtScore"));
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(hud.pPause.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("Continue", 2, false)]
+    [InlineData("Retry", 2, true)]
+    [InlineData("Menu", 0, true)]
+    public void G4_pause_buttons_act_after_the_panels_animation(string button, int scene, bool reloaded)
+    {
+        Play(1, 0.1f);
+        Player before = Hero;
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(Host.Click(button));
+        Assert.Equal("Out", Of<Animator>("pPause").state);
+        Host.Find("pPause").SendMessage("AfterAnimation");
+        Host.Frame();
+        Assert.Equal((1f, 1, scene), (Time.timeScale, PlayerPrefs.GetInt("sound"), Application.loadedLevel));
+        Assert.Equal(reloaded, before == null);
+    }
+
+    [Theory]
+    [InlineData("Retry", 2)]
+    [InlineData("Menu", 0)]
+    public void G5_game_over_buttons_reload_or_leave_with_time_running(string button, int scene)
+    {
+        Play(2, 0.1f);
+        Die(10);
+        Player before = Hero;
+        Assert.True(Host.Click(button));
+        Host.Find("pGamOver").SendMessage("AfterAnimation");
+        Host.Frame();
+        Assert.True(before == null);
+        Assert.Equal((1f, false, scene), (Time.timeScale, CanvasController.isGameOverOrNext, Application.loadedLevel));
+    }
+
+    [Fact]
+    public void G6_next_level_panel_unlocks_the_next_level_and_next_plays_it()
+    {
+        Play(1, 0.1f);
+        Hud.SendMessage("FinishGame");
+        Assert.True(Hud.pNextLevel.activeSelf);
+        Assert.Equal("Your score : 0", Text(Hud.pNextLevel, "txtScore"));
+        Assert.True(Host.Click("Next"));
+        Host.Find("pNextLevel").SendMessage("AfterAnimation");
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal(1, PlayerPrefs.GetInt(GamePreferences.UNLOCK_LEVEL));
+        Assert.Equal("Level 2", Hud.txtLevel.text);
+        Assert.NotNull(Host.Find("Start1(Clone)"));
+    }
+
+    [Theory]
+    [InlineData(1, "Start0", "Map0_0")]
+    [InlineData(6, "Start1", "Map5_0")]
+    [InlineData(28, "Start3", "Map3_0")]
+    public void G7_start_map_by_level_then_the_levels_first_piece_at_the_start_maps_end_marker(int level, string start, string first)
+    {
+        Play(level, 0.1f);
+        Assert.NotNull(Host.Find(start + "(Clone)"));
+        Assert.Null(Host.Find(first + "(Clone)"));
+        Host.Run(1);
+        Assert.NotNull(Host.Find(first + "(Clone)"));
+    }
+
+    [Fact]
+    public void G7_each_end_marker_spawns_one_piece_and_passed_pieces_are_deleted()
+    {
+        Play(1, 3);
+        Func<int> pieces = () => Host.Objects().Count(g => g.GetComponent<LoopMap>() != null);
+        Assert.Equal(2, pieces());
+        CameraController.stateMove = StateMove.Idle;
+        Sweep(1);
+        Assert.Equal(2, pieces());
+        Cam.position = new Vector3(18, 0, -10);
+        Host.Frame();
+        Host.Frame();
+        Assert.Null(Host.Find("Start0(Clone)"));
+        Assert.Equal(1, pieces());
+    }
+
+    [Fact]
+    public void G7_a_player_falling_into_a_gap_is_revived_at_the_checkpoint_and_loses_a_life()
+    {
+        Play(3, 0.1f);
+        CameraController.stateMove = StateMove.Idle;
+        GameObject piece = UnityEngine.Object.Instantiate(Of<ManagerLoopMap>("ManagerLoopMap").loopMapLevel2[1]);
+        Host.Frame();
+        Player hero = Hero;
+        hero.SetStateRun(StateRun.RunToWard);
+        hero.transform.position = piece.transform.position + new Vector3(3, GameScene.Top + 0.6f);
+        Assert.True(Host.RunUntil(() => Hud.GetLife() == 9, 2));
+        Assert.False(hero.gameObject.activeSelf);
+        Assert.Equal(piece.transform.FindChild("checkPoint").position, hero.transform.position);
+        Host.Run(1.1f);
+        Assert.True(hero.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void G8_boss_ground_extends_only_while_the_boss_lives_and_level_4_piece_8_follows_its_end()
+    {
+        Play(5, 0.1f);
+        ManagerLoopMap manager = Of<ManagerLoopMap>("ManagerLoopMap");
+        GameObject arena = UnityEngine.Object.Instantiate(manager.loopMapLevel4[7]);
+        Host.Set(manager, "mapCurrent", 7);
+        Host.Frame();
+        float x = arena.transform.position.x, mid = 1.985f;
+        Cam.position = new Vector3(x + 7, 0, -10);
+        Sweep(x + 16);
+        Assert.Equal(3 * mid, ManagerLoopMap.offsizeOfMapLoopBoss, 3);
+        Assert.Equal(x + 23.81f - GameScene.Lead + 3 * mid, arena.transform.FindChild("EndMap").position.x, 2);
+        UnityEngine.Object.Destroy(Host.Find("Boss3(Clone)"));
+        Sweep(x + 20);
+        Assert.Equal(3 * mid, ManagerLoopMap.offsizeOfMapLoopBoss, 3);
+        Assert.Equal(manager.loopMapLevel4[8].transform.position.x + 3 * mid, Host.Find("Map4_8(Clone)").transform.position.x, 3);
+    }
+
+    [Theory]
+    [InlineData(1, "bg0", null)]
+    [InlineData(3, "bg2", "bgFinal3")]
+    [InlineData(4, "bg3", "bgFinal4")]
+    public void G9_background_lays_three_tiles_of_the_set_and_moves_a_passed_one_to_the_right_end(int level, string set, string final)
+    {
+        Play(level, 0.02f);
+        List<GameObject> tiles = Host.Objects().Where(g => g.name == set + "(Clone)").ToList();
+        Assert.Equal(3, tiles.Count);
+        Assert.Equal(final != null, final != null && Host.Find(final + "(Clone)").transform.parent == Cam);
+        CameraController.stateMove = StateMove.Idle;
+        Cam.position = new Vector3(6.3f, 0, -10);
+        Host.Frame();
+        Assert.Equal(17.8f, tiles[0].transform.position.x, 3);
+        if (set == "bg3")
+        {
+            Assert.NotEqual(Vector3.one, tiles[0].transform.FindChild("tree").localScale);
+        }
+    }
+
+    [Theory]
+    [InlineData(1, 4, "heartHalf")]
+    [InlineData(2, 4, "heartEmpty")]
+    [InlineData(3, 3, "heartHalf")]
+    public void Hearts_show_half_lives_and_health_refills_them_up_to_ten(int deaths, int heart, string sprite)
+    {
+        Play(1, 0.1f);
+        Die(deaths);
+        Assert.Equal(sprite, Hud.hearts[heart].sprite.name);
+        for (int i = 0; i < deaths + 2; i++)
+        {
+            Hud.AddHealth();
+        }
+        Assert.Equal((10, "heartFull"), (Hud.GetLife(), Hud.hearts[heart].sprite.name));
+    }
+
+    [Fact]
+    public void Attacks_alternate_one_two_vertical_and_three_four_horizontal()
+    {
+        Play(1, 1.7f);
+        var seen = new List<int> { Hero.GetStateAttack() };
+        foreach (string button in new[] { "btnAttackVer", "btnAttackVer", "btnAttackHor", "btnAttackHor", "btnAttackVer" })
+        {
+            Host.Click(button);
+            seen.Add(Hero.GetStateAttack());
+        }
+        Assert.Equal(new[] { 4, 1, 2, 3, 4, 1 }, seen);
+    }
+
+    [Theory]
+    [InlineData(3, 5, true)]
+    [InlineData(30, 5, false)]
+    public void Best_score_is_saved_and_sent_only_when_beaten(int best, int coins, bool beaten)
+    {
+        Play(1, 0.1f);
+        PlayerPrefs.SetInt("COINL0", best);
+        Server(string.Format(Global.url_up, 777, "x", SystemInfo.deviceUniqueIdentifier, "", Global.id));
+        for (int i = 0; i < coins; i++)
+        {
+            Hud.AddCoin();
+        }
+        Die(10);
+        Host.Frame();
+        Assert.Equal(Math.Max(best, coins), PlayerPrefs.GetInt("COINL0"));
+        Assert.Equal("Your Best Score : " + Math.Max(best, coins), Text(Hud.pGamOver, "txtBestScore"));
+        Assert.Equal(beaten ? coins.ToString() : "777", ServerScore());
+    }
+
+    [Theory]
+    [InlineData(0, 3)]
+    [InlineData(4, 2)]
+    [InlineData(6, 1)]
+    [InlineData(9, 0)]
+    public void Stars_turn_yellow_by_the_lives_left_at_the_finish(int deaths, int stars)
+    {
+        Play(1, 0.1f);
+        Die(deaths);
+        Hud.FinishGame();
+        Host.Run(0.3f);
+        Assert.Equal(stars, Enumerable.Range(1, 3).Count(i => Hud.pNextLevel.transform.FindChild("Star" + i).GetComponent<Image>().sprite == Hud.starYellow));
+        Assert.Equal(10 - deaths, PlayerPrefs.GetInt("LIFEL0"));
+    }
+}
