@@ -10,7 +10,7 @@ public static class GameScene
 {
     /// <summary>The ground's top; the view is 16 wide, so an end marker this far before a piece's end spawns the next one out of sight.</summary>
     public const float Top = -3.5f, Lead = 18f;
-    public const int Boss4Level = 9;
+    const int Boss4Level = 9;
     static readonly string[] zombies = { "Spider", "Soldier", "Ghost", "BatYellow", "BatBlue", "BatRed", "Eagle", "BigEye", "DeadGirl", "DeadMan", "Dinosaur", "Hugo", "BrownSkull" };
     static GameObject[] starts, bgMaps;
     static GameObject[][] levels;
@@ -28,6 +28,8 @@ public static class GameScene
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         cam.AddComponent<AudioSource>().clip = new AudioClip("music" + level % 4);
+        // Strips at the view's left edge (GroundCollider reads the first as that edge) and a mid tile
+        // further left: a boss mid tile counts both entries, and so moves ahead once out of sight.
         Box(cam, 0.2f, 30, true).offset = new Vector2(-8, 0);
         Box(cam, 0.2f, 30, true).offset = new Vector2(-10.5f, 0);
         cam.AddComponent<Rigidbody2D>().isKinematic = true;
