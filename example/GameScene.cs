@@ -66,6 +66,12 @@ public static class GameScene
         GameObject door = Door();
         cameraController.player = player;
         cameraController.doorBreak = door;
+        if (level % 4 == 1)
+        {
+            // It switches the camera to following on arrival, so it comes after the pan (1.6 s) has
+            // broken the door, started the attack and let the attack buttons take touches.
+            ObjectPrefabs.Dragon(player, door).GetComponent<DragonBreakDoor>().start.position += new Vector3(-2, 0);
+        }
 
         GameObject manager = Make("ManagerLoopMap", null, 0, 0);
         manager.tag = "ManagerLoopMap";

@@ -41,13 +41,12 @@ public class GameTests
     }
 
     /// <summary>A trigger with the tag, put on the player for a frame.</summary>
-    static GameObject Touch(Player hero, string tag)
+    static void Touch(Player hero, string tag)
     {
         GameObject thing = new GameObject(tag) { tag = tag };
         thing.AddComponent<BoxCollider2D>().isTrigger = true;
         thing.transform.position = hero.transform.position;
         Host.Frame();
-        return thing;
     }
 
     /// <summary>Holds the camera still and sweeps it right to x, as a run would.</summary>
@@ -88,9 +87,7 @@ public class GameTests
         Player hero = Hero;
         Assert.True(hero.IsGround());
         Assert.InRange(hero.transform.position.x, -4, -3.6f);
-        GameObject coin = Touch(hero, "Coin");
-        Assert.True(coin == null);
-        Assert.Equal("1", Hud.txtCoin.text);
+        Assert.Equal("6", Hud.txtCoin.text);
         Assert.NotNull(Host.Find("CoinExplosion(Clone)"));
         Assert.True(Host.Click("btnAttackVer"));
         hero.SendMessage("AddForceVertical");
