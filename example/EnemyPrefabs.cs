@@ -112,10 +112,12 @@ public static class EnemyPrefabs
                 break;
             case "Trap":
             case "Nail":
-                Sprite(prefab, kind, 0.8f, kind == "Trap" ? 0.5f : 0.3f);
+                float height = kind == "Trap" ? 0.5f : 0.3f;
+                Sprite(prefab, kind, 0.8f, height);
                 prefab.layer = LayerMask.NameToLayer("Trap");
-                Box(prefab, 0.8f, kind == "Trap" ? 0.5f : 0.3f, true);
-                Box(prefab, 0.8f, kind == "Trap" ? 0.5f : 0.3f, false);
+                BoxCollider2D reach = Box(prefab, 0.8f, kind == "Trap" ? 2 * height : height, true);
+                reach.offset = new Vector2(0, reach.size.y / 2 - height / 2);
+                Box(prefab, 0.8f, height, false);
                 prefab.AddComponent<Traps>().isFalling = kind == "Trap";
                 break;
         }

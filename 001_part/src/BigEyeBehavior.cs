@@ -91,15 +91,14 @@ public class BigEyeBehavior : MonoBehaviour {
 	void OnTriggerStay2D(Collider2D coll) {
 		string tag = coll.gameObject.tag;
 		if (tag == "Player") {
-			prepareAttack = true;
 			// An attacking or airborne player kills the creature and is pushed forward; a
-			// grounded, idle player is stopped and the explosion set up above will kill them next
-			// frame.
+			// grounded, idle player is stopped and the explosion set up here kills them next frame.
 			if (scriptPlayer.GetStateAttack() != 0 || !scriptPlayer.IsGround()) {
 				scriptPlayer.HitObject();
 				scriptPlayer.SetStateRun(StateRun.RunToWard);
 				ZombieDie ();
 			} else {
+				prepareAttack = true;
 				scriptPlayer.SetStateRun (StateRun.Idle);
 			}
 		} else if (tag == "light" || tag == "jar" || tag == "ItemBonus") {

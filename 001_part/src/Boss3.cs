@@ -53,10 +53,10 @@ public class Boss3 : MonoBehaviour {
 
 	void OnCollisionEnter2D(Collision2D coll) {
 		if (coll.gameObject.tag == "Player") {
-			// A touch while the player attacks only knocks the boss back 80 and stops its attack;
-			// otherwise the player dies. Hits are counted only through ZombieDie.
+			// A touch while the player attacks costs the boss a hit, knocks it back 80 and stops
+			// its attack; otherwise the player dies.
 			if (scriptPlayer.GetStateAttack () != 0) {
-
+				ZombieDie ();
 				rigidBoss3.AddForce (new Vector2 (80, 0));
 				animBoss3.SetBool ("attack", false);
 			} else {
