@@ -27,6 +27,7 @@ public class EnemyTests
         return Object.Instantiate(EnemyPrefabs.Make(kind), new Vector3(player.max.x + gap + size.x / 2, player.min.y + size.y / 2 + up), Quaternion.identity);
     }
 
+    /// <summary>The coins once a count-up (about 0.8 s) is over.</summary>
     int Coins()
     {
         Host.Run(1);
