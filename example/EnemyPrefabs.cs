@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static Parts;
 
 /// <summary>Prefabs, built once in code with blank sprites and kept out of the scenes.</summary>
 public static class EnemyPrefabs
@@ -38,7 +39,7 @@ public static class EnemyPrefabs
                 prefab.AddComponent<AudioSource>();
                 GhostBehavior ghost = prefab.AddComponent<GhostBehavior>();
                 Host.Set(ghost, "boomerangPrefab", Ball("Boomerang", true));
-                Host.Set(ghost, "pointStartAttack", Child(prefab, "PointAttack", -0.4f, 0).transform);
+                Host.Set(ghost, "pointStartAttack", Child("PointAttack", prefab.transform, -0.4f, 0).transform);
                 ghost.pieceOfGhost = Pieces(prefab, 3, 0.7f);
                 break;
             case "BatYellow":
@@ -50,11 +51,11 @@ public static class EnemyPrefabs
                 BatBehavior bat = prefab.AddComponent<BatBehavior>();
                 Host.Set(bat, "typeBat", System.Enum.Parse<TypeBat>(kind));
                 Host.Set(bat, "ballAttackPrefab", Ball("BallBat", false));
-                Host.Set(bat, "pointStartAttack", Child(prefab, "PointAttack", kind == "BatYellow" ? -0.3f : 0, kind == "BatYellow" ? 0 : -0.3f).transform);
+                Host.Set(bat, "pointStartAttack", Child("PointAttack", prefab.transform, kind == "BatYellow" ? -0.3f : 0, kind == "BatYellow" ? 0 : -0.3f).transform);
                 bat.pieces = Pieces(prefab, 3, 0.5f);
                 if (kind == "Eagle")
                 {
-                    GameObject skull = Skull(Child(prefab, "BrownSkull", 0, -0.6f));
+                    GameObject skull = Skull(Child("BrownSkull", prefab.transform, 0, -0.6f));
                     skull.AddComponent<PolygonCollider2D>();
                     skull.AddComponent<Rigidbody2D>().isKinematic = true;
                     Host.Set(bat, "brownSkull", skull);
@@ -63,7 +64,7 @@ public static class EnemyPrefabs
                 break;
             case "BigEye":
                 Walker(prefab, 0.7f, 0.7f).AddComponent<BigEyeBehavior>();
-                GameObject explosion = Child(prefab, "Explosion", 0, 0);
+                GameObject explosion = Child("Explosion", prefab.transform, 0, 0);
                 explosion.AddComponent<ParticleSystem>();
                 explosion.AddComponent<AudioSource>();
                 explosion.SetActive(false);
@@ -124,27 +125,6 @@ public static class EnemyPrefabs
         return prefab;
     }
 
-    static void Sprite(GameObject go, string name, float width, float height)
-    {
-        go.AddComponent<SpriteRenderer>().sprite = new Sprite(name, width, height);
-    }
-
-    static BoxCollider2D Box(GameObject go, float width, float height, bool trigger)
-    {
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(width, height);
-        box.isTrigger = trigger;
-        return box;
-    }
-
-    static GameObject Child(GameObject parent, string name, float x, float y)
-    {
-        var child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        child.transform.localPosition = new Vector3(x, y);
-        return child;
-    }
-
     /// <summary>Feet on the ground (a solid box on a dynamic body), a trigger for contacts, a walking sound.</summary>
     static GameObject Walker(GameObject go, float width, float height)
     {
@@ -163,7 +143,7 @@ public static class EnemyPrefabs
     static void Link(GameObject go, string check, string pieces, int count, float width, float height)
     {
         MonoBehaviour script = go.GetComponent<MonoBehaviour>();
-        Host.Set(script, check, Child(go, "CheckGround", -width / 2, -height / 2 + 0.05f).transform);
+        Host.Set(script, check, Child("CheckGround", go.transform, -width / 2, -height / 2 + 0.05f).transform);
         if (pieces != null)
         {
             Host.Set(script, pieces, Pieces(go, count, width));
@@ -187,7 +167,7 @@ public static class EnemyPrefabs
 
     static Transform Blood(GameObject boss, float size)
     {
-        GameObject blood = Child(boss, "Blood", 0, size / 2 + 0.2f);
+        GameObject blood = Child("Blood", boss.transform, 0, size / 2 + 0.2f);
         Sprite(blood, "Blood", 0.5f, 0.1f);
         blood.transform.localScale = new Vector3(2, 1, 1);
         return blood.transform;
@@ -198,7 +178,7 @@ public static class EnemyPrefabs
         Sprite(go, "BrownSkull", 0.6f, 0.6f);
         go.AddComponent<Animator>();
         Box(go, 0.6f, 0.6f, true);
-        Child(go, "Flame", -0.4f, 0).AddComponent<ParticleSystem>();
+        Child("Flame", go.transform, -0.4f, 0).AddComponent<ParticleSystem>();
         go.AddComponent<BrownSkull>();
         return go;
     }
@@ -209,7 +189,7 @@ public static class EnemyPrefabs
         var pieces = new GameObject[count];
         for (int i = 0; i < count; i++)
         {
-            pieces[i] = Child(go, go.name + "Piece" + (i + 1), width * (i - (count - 1) / 2f) / count, 0);
+            pieces[i] = Child(go.name + "Piece" + (i + 1), go.transform, width * (i - (count - 1) / 2f) / count, 0);
             pieces[i].tag = "piece";
             Sprite(pieces[i], go.name + "Piece", 0.25f, 0.25f);
             pieces[i].AddComponent<Rigidbody2D>();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Assets.Scripts.Select;
 using UnityEngine;
+using static Parts;
 using UnityEngine.UI;
 
 /// <summary>Scene 2, the Game: camera, player, canvas with its panels, door, the level's map pieces and the background.</summary>
@@ -23,7 +24,7 @@ public static class GameScene
             Prefabs();
         }
         int level = SelectController.levelSelect;
-        GameObject cam = Make("Main Camera", null, 0, 0);
+        GameObject cam = Child("Main Camera", null, 0, 0);
         cam.transform.position = new Vector3(0, 0, -10);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
@@ -35,10 +36,10 @@ public static class GameScene
         cam.AddComponent<Rigidbody2D>().isKinematic = true;
         CameraController cameraController = cam.AddComponent<CameraController>();
 
-        GameObject player = Make("Player", null, -5.6f, Top + 0.6f);
+        GameObject player = Child("Player", null, -5.6f, Top + 0.6f);
         player.tag = "Player";
         player.layer = LayerMask.NameToLayer("Player");
-        Draw(player, "player", 0.8f, 1.2f);
+        Sprite(player, "player", 0.8f, 1.2f);
         Rigidbody2D body = player.AddComponent<Rigidbody2D>();
         body.mass = 2;
         body.constraints = RigidbodyConstraints2D.FreezeRotation;
@@ -49,9 +50,9 @@ public static class GameScene
             player.AddComponent<AudioSource>().clip = new AudioClip(clip);
         }
         Player hero = player.AddComponent<Player>();
-        hero.groundCheckLeft = Make("groundCheckLeft", player.transform, -0.3f, -0.6f).transform;
-        hero.groundCheckRight = Make("groundCheckRight", player.transform, 0.3f, -0.6f).transform;
-        hero.checkRight = Make("checkRight", player.transform, 0.45f, -0.3f).transform;
+        hero.groundCheckLeft = Child("groundCheckLeft", player.transform, -0.3f, -0.6f).transform;
+        hero.groundCheckRight = Child("groundCheckRight", player.transform, 0.3f, -0.6f).transform;
+        hero.checkRight = Child("checkRight", player.transform, 0.45f, -0.3f).transform;
         hero.coinExplosion = ObjectPrefabs.Make("CoinExplosion");
         hero.paticalBurst = ObjectPrefabs.Make("Burst");
         hero.hugoDie = new AudioClip("hugoDie");
@@ -73,7 +74,7 @@ public static class GameScene
             ObjectPrefabs.Dragon(player, door).GetComponent<DragonBreakDoor>().start.position += new Vector3(-2, 0);
         }
 
-        GameObject manager = Make("ManagerLoopMap", null, 0, 0);
+        GameObject manager = Child("ManagerLoopMap", null, 0, 0);
         manager.tag = "ManagerLoopMap";
         ManagerLoopMap loop = manager.AddComponent<ManagerLoopMap>();
         loop.loopMapStart = starts;
@@ -82,18 +83,18 @@ public static class GameScene
             typeof(ManagerLoopMap).GetField("loopMapLevel" + i).SetValue(loop, levels[i]);
         }
 
-        CreateBG bg = Make("BG", null, -6, 0).AddComponent<CreateBG>();
+        CreateBG bg = Child("BG", null, -6, 0).AddComponent<CreateBG>();
         bg.bgMaps = bgMaps;
         bg.bgFinal3 = bgFinal3;
         bg.bgFinal4 = bgFinal4;
-        GameObject looper = Make("BGLooper", cam.transform, -16.1f, 0);
+        GameObject looper = Child("BGLooper", cam.transform, -16.1f, 0);
         Box(looper, 0.2f, 30, true);
         looper.AddComponent<LoopBG>().createBG = bg;
     }
 
     static CanvasController Canvas(Player hero)
     {
-        GameObject canvas = Make("Canvas", null, 0, 0);
+        GameObject canvas = Child("Canvas", null, 0, 0);
         canvas.tag = "Canvas";
         canvas.AddComponent<AudioSource>().clip = new AudioClip("bonus");
         AudioSource click = canvas.AddComponent<AudioSource>();
@@ -104,7 +105,7 @@ public static class GameScene
         hud.hearts = new Image[5];
         for (int i = 0; i < hud.hearts.Length; i++)
         {
-            hud.hearts[i] = Make("Heart" + (i + 1), canvas.transform, -7.5f + 0.6f * i, 4.5f).AddComponent<Image>();
+            hud.hearts[i] = Child("Heart" + (i + 1), canvas.transform, -7.5f + 0.6f * i, 4.5f).AddComponent<Image>();
             hud.hearts[i].sprite = hud.spriteHeart[2];
         }
         hud.txtLevel = Label(canvas, "txtLevel", 0, 4.5f);
@@ -144,7 +145,7 @@ public static class GameScene
         Scores(hud.pNextLevel);
         for (int i = 1; i <= 3; i++)
         {
-            Make("Star" + i, hud.pNextLevel.transform, i - 2, 2).AddComponent<Image>().sprite = hud.starWhite;
+            Child("Star" + i, hud.pNextLevel.transform, i - 2, 2).AddComponent<Image>().sprite = hud.starWhite;
         }
         Button(hud.pNextLevel, "Menu", -2, -1.5f, next.Menu);
         Button(hud.pNextLevel, "Retry", 0, -1.5f, next.Retry);
@@ -158,7 +159,7 @@ public static class GameScene
 
     static GameObject Panel(GameObject canvas, string name)
     {
-        GameObject panel = Make(name, canvas.transform, 0, 0);
+        GameObject panel = Child(name, canvas.transform, 0, 0);
         panel.AddComponent<Image>().sprite = new Sprite(name, 8, 6);
         panel.AddComponent<Animator>();
         panel.AddComponent<AudioSource>().clip = new AudioClip(name + "Music");
@@ -173,12 +174,12 @@ public static class GameScene
 
     static Text Label(GameObject parent, string name, float x, float y)
     {
-        return Make(name, parent.transform, x, y).AddComponent<Text>();
+        return Child(name, parent.transform, x, y).AddComponent<Text>();
     }
 
     static Button Button(GameObject parent, string name, float x, float y, Action call)
     {
-        GameObject go = Make(name, parent.transform, x, y);
+        GameObject go = Child(name, parent.transform, x, y);
         go.AddComponent<Image>().sprite = new Sprite(name, 1, 1);
         Button button = go.AddComponent<Button>();
         button.onClick.AddListener(call);
@@ -188,16 +189,16 @@ public static class GameScene
     /// <summary>The door the intro breaks: its pieces wait inactive and are thrown when it breaks.</summary>
     static GameObject Door()
     {
-        GameObject door = Make("Door", null, -4.4f, Top + 1);
-        Draw(door, "door", 1, 2);
+        GameObject door = Child("Door", null, -4.4f, Top + 1);
+        Sprite(door, "door", 1, 2);
         Door1Break breaker = door.AddComponent<Door1Break>();
         breaker.doorBreak = new Sprite("doorBroken", 1, 2);
         breaker.pieces = new GameObject[3];
         for (int i = 0; i < breaker.pieces.Length; i++)
         {
-            GameObject piece = breaker.pieces[i] = Make("piece" + (i + 1), door.transform, 0, 0.6f * (i - 1));
+            GameObject piece = breaker.pieces[i] = Child("piece" + (i + 1), door.transform, 0, 0.6f * (i - 1));
             piece.tag = "piece";
-            Draw(piece, "doorPiece", 0.4f, 0.4f);
+            Sprite(piece, "doorPiece", 0.4f, 0.4f);
             Box(piece, 0.4f, 0.4f, false);
             piece.AddComponent<Rigidbody2D>();
             piece.SetActive(false);
@@ -235,13 +236,13 @@ public static class GameScene
         {
             bgMaps[i] = Host.Prefab("bg" + i);
             bgMaps[i].tag = "Brick";
-            Draw(bgMaps[i], "bg" + i, 8, 10);
+            Sprite(bgMaps[i], "bg" + i, 8, 10);
             Box(bgMaps[i], 8, 10, true);
         }
-        Draw(Make("tree", bgMaps[3].transform, -2, -1), "tree", 1.5f, 3);
-        Draw(Make("tree2", bgMaps[3].transform, 2, -1.5f), "tree2", 1.2f, 2);
-        Draw(bgFinal3 = Host.Prefab("bgFinal3"), "bgFinal3", 16, 10);
-        Draw(bgFinal4 = Host.Prefab("bgFinal4"), "bgFinal4", 16, 10);
+        Sprite(Child("tree", bgMaps[3].transform, -2, -1), "tree", 1.5f, 3);
+        Sprite(Child("tree2", bgMaps[3].transform, 2, -1.5f), "tree2", 1.2f, 2);
+        Sprite(bgFinal3 = Host.Prefab("bgFinal3"), "bgFinal3", 16, 10);
+        Sprite(bgFinal4 = Host.Prefab("bgFinal4"), "bgFinal4", 16, 10);
     }
 
     /// <summary>A level's pieces, laid end to end from the start map's end; the last holds the finish door.</summary>
@@ -269,7 +270,7 @@ public static class GameScene
         if (gap && g % 8 == 3)
         {
             EndMapLoopController fall = Mark<EndMapLoopController>(map.transform, "EndMapLoopController", 2.98f, Top - 3, 2, 1);
-            fall.checkPoint = Make("checkPoint", map.transform, 6, Top + 0.8f);
+            fall.checkPoint = Child("checkPoint", map.transform, 6, Top + 0.8f);
         }
         else if (gap)
         {
@@ -318,7 +319,7 @@ public static class GameScene
         }
         if (g % 5 == 1)
         {
-            Place(ObjectPrefabs.Make("Earthquake"), Make("EarthquakePoint", map.transform, o + 9, Top + 0.5f).transform, 0, 0);
+            Place(ObjectPrefabs.Make("Earthquake"), Child("EarthquakePoint", map.transform, o + 9, Top + 0.5f).transform, 0, 0);
         }
         if (g % 7 == 5)
         {
@@ -350,12 +351,12 @@ public static class GameScene
         arena.prefGroundMid = tileBoss;
         arena.prefGroundEndToSpawnNext = tileEndNext;
         arena.numbGroundMid = 11;
-        arena.pointSpawnGroundStart = Make("Point", Make("Ground", root.transform, 0, 0).transform, 0.5f, Top - 0.5f).transform;
+        arena.pointSpawnGroundStart = Child("Point", Child("Ground", root.transform, 0, 0).transform, 0.5f, Top - 0.5f).transform;
         float end = 1.9775f + 1.985f * arena.numbGroundMid;
-        arena.pointSpawnBoss = Make("BossPoint", root.transform, end - 8, Top + 1).transform;
+        arena.pointSpawnBoss = Child("BossPoint", root.transform, end - 8, Top + 1).transform;
         if (boss == "Boss4")
         {
-            arena.tranGround = Make("Finish", root.transform, end - 2, Top + 1).transform;
+            arena.tranGround = Child("Finish", root.transform, end - 2, Top + 1).transform;
             Place(ObjectPrefabs.Make("DoorFinish"), arena.tranGround, 0, 0);
         }
         else
@@ -414,7 +415,7 @@ public static class GameScene
     /// <summary>The trigger that deletes the piece once the camera has passed, and the end marker that spawns the next.</summary>
     static GameObject Close(LoopMap map, float end, bool marker)
     {
-        Box(Make("GroundCollider", map.transform, end / 2, Top - 0.5f), end, 1, true).gameObject.AddComponent<GroundCollider>();
+        Box(Child("GroundCollider", map.transform, end / 2, Top - 0.5f), end, 1, true).gameObject.AddComponent<GroundCollider>();
         if (marker)
         {
             Mark<EndMap>(map.transform, "EndMap", end - Lead, 0, 0.2f, 2);
@@ -424,14 +425,14 @@ public static class GameScene
 
     static T Mark<T>(Transform parent, string name, float x, float y, float width, float height) where T : Component
     {
-        GameObject mark = Make(name, parent, x, y);
+        GameObject mark = Child(name, parent, x, y);
         Box(mark, width, height, true);
         return mark.AddComponent<T>();
     }
 
     static Transform Point(LoopMap map, string name, float x, float y)
     {
-        return Make(name, map.transform, x, y).transform;
+        return Child(name, map.transform, x, y).transform;
     }
 
     static GameObject Place(GameObject prefab, Transform parent, float x, float y)
@@ -448,30 +449,9 @@ public static class GameScene
         GameObject tile = Host.Prefab(name);
         tile.tag = "Ground";
         tile.layer = LayerMask.NameToLayer("Ground");
-        Draw(tile, name, width, height);
+        Sprite(tile, name, width, height);
         Box(tile, width, height, false);
         return tile;
-    }
-
-    static GameObject Make(string name, Transform parent, float x, float y)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        go.transform.localPosition = new Vector3(x, y);
-        return go;
-    }
-
-    static void Draw(GameObject go, string sprite, float width, float height)
-    {
-        go.AddComponent<SpriteRenderer>().sprite = new Sprite(sprite, width, height);
-    }
-
-    static BoxCollider2D Box(GameObject go, float width, float height, bool trigger)
-    {
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(width, height);
-        box.isTrigger = trigger;
-        return box;
     }
 
     static T[] Add<T>(T[] array, T item)

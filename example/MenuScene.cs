@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using UnityEngine;
+using static Parts;
 using UnityEngine.UI;
 
 public static class MenuScene
@@ -17,10 +18,10 @@ public static class MenuScene
             seeded = true;
             SeedScores(100, "demo");
         }
-        GameObject canvas = Make("Canvas", null);
+        GameObject canvas = Child("Canvas", null);
         canvas.AddComponent<RectTransform>();
 
-        GameObject menuObject = Make("menu", canvas.transform);
+        GameObject menuObject = Child("menu", canvas.transform);
         Menu menu = menuObject.AddComponent<Menu>();
         menuObject.AddComponent<Animator>();
         AudioSource click = menuObject.AddComponent<AudioSource>();
@@ -30,17 +31,17 @@ public static class MenuScene
         menu.btnShop = Button("btnShop", menuObject.transform, menu.Shop);
         Button("btnExit", menuObject.transform, menu.ExitGame);
 
-        GameObject music = Make("musicMenu", canvas.transform);
+        GameObject music = Child("musicMenu", canvas.transform);
         music.AddComponent<MusicMenu>();
         AudioSource musicSource = music.AddComponent<AudioSource>();
         musicSource.clip = new AudioClip("menuMusic");
 
-        GameObject fade = Make("fade", canvas.transform);
+        GameObject fade = Child("fade", canvas.transform);
         fade.AddComponent<Animator>();
         fade.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
         menu.pnFade = fade;
 
-        GameObject pSetting = Make("pSetting", canvas.transform);
+        GameObject pSetting = Child("pSetting", canvas.transform);
         Setting setting = pSetting.AddComponent<Setting>();
         pSetting.AddComponent<Animator>();
         setting.fade = fade;
@@ -56,14 +57,14 @@ public static class MenuScene
         setting.musicOff = new Sprite("musicOff", 1, 1);
         menu.pnSetting = pSetting;
 
-        GameObject pHighscore = Make("pHighscore", canvas.transform);
+        GameObject pHighscore = Child("pHighscore", canvas.transform);
         PHighscore panel = pHighscore.AddComponent<PHighscore>();
         HighScore high = pHighscore.AddComponent<HighScore>();
         pHighscore.AddComponent<Animator>();
         panel.fade = fade;
         panel.animMenu = menuObject.GetComponent<Animator>();
         panel.audioClick = click;
-        GameObject content = Make("Content", pHighscore.transform);
+        GameObject content = Child("Content", pHighscore.transform);
         high.Content = content.AddComponent<RectTransform>();
         high.ItemPlayer = Row();
         high.ButtonLoad = Button("ButtonLoad", pHighscore.transform, null).gameObject;
@@ -71,14 +72,14 @@ public static class MenuScene
         high.btnNext = Button("btnNext", pHighscore.transform, null);
         high.btnPrev = Button("btnPrev", pHighscore.transform, null);
         high.btnOk = Button("btnOk", pHighscore.transform, panel.Close);
-        high.message = Make("message", pHighscore.transform).AddComponent<Text>();
+        high.message = Child("message", pHighscore.transform).AddComponent<Text>();
         high.audioClick = click;
         high.title1 = new Sprite("title1", 1, 1);
         high.title2 = new Sprite("title2", 1, 1);
         high.title3 = new Sprite("title3", 1, 1);
         menu.pnHighscore = pHighscore;
 
-        GameObject pExit = Make("pExit", canvas.transform);
+        GameObject pExit = Child("pExit", canvas.transform);
         PExit exit = pExit.AddComponent<PExit>();
         pExit.AddComponent<Animator>();
         exit.fade = fade;
@@ -110,25 +111,18 @@ public static class MenuScene
             row = Host.Prefab("ItemPlayer");
             row.AddComponent<RectTransform>().sizeDelta = new Vector2(600, 55);
             row.AddComponent<Image>().fillAmount = 0;
-            Make("Title", row.transform).AddComponent<Image>();
+            Child("Title", row.transform).AddComponent<Image>();
             foreach (string name in new[] { "Order", "Name", "Score" })
             {
-                Make(name, row.transform).AddComponent<Text>();
+                Child(name, row.transform).AddComponent<Text>();
             }
         }
         return row;
     }
 
-    static GameObject Make(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        return go;
-    }
-
     static Button Button(string name, Transform parent, Action onClick)
     {
-        GameObject go = Make(name, parent);
+        GameObject go = Child(name, parent);
         go.AddComponent<Image>();
         Button button = go.AddComponent<Button>();
         if (onClick != null)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static Parts;
 
 /// <summary>Prefabs, built once in code with blank sprites and kept out of the scenes.</summary>
 public static class ObjectPrefabs
@@ -22,18 +23,18 @@ public static class ObjectPrefabs
         {
             case "Coin":
                 prefab.tag = "Coin";
-                Look(prefab, kind, 0.4f, 0.4f);
-                Collider(prefab, 0.4f, 0.4f, true);
+                Sprite(prefab, kind, 0.4f, 0.4f);
+                Box(prefab, 0.4f, 0.4f, true);
                 break;
             case "CoinInBox":
-                Look(prefab, kind, 0.3f, 0.3f);
-                Collider(prefab, 0.3f, 0.3f, false);
+                Sprite(prefab, kind, 0.3f, 0.3f);
+                Box(prefab, 0.3f, 0.3f, false);
                 prefab.AddComponent<Rigidbody2D>();
                 prefab.AddComponent<CoinInBox>();
                 break;
             case "Box":
-                Look(prefab, kind, 0.8f, 0.8f);
-                Collider(prefab, 0.8f, 0.8f, true);
+                Sprite(prefab, kind, 0.8f, 0.8f);
+                Box(prefab, 0.8f, 0.8f, true);
                 Box box = prefab.AddComponent<Box>();
                 box.pieces = Pieces(prefab, 4);
                 box.bonusHealth = Make("ItemHealth");
@@ -41,8 +42,8 @@ public static class ObjectPrefabs
                 box.bonusChickenLeg = Make("ItemChicken");
                 break;
             case "BoxCoin":
-                Look(prefab, kind, 0.8f, 0.8f);
-                Collider(prefab, 0.8f, 0.8f, true);
+                Sprite(prefab, kind, 0.8f, 0.8f);
+                Box(prefab, 0.8f, 0.8f, true);
                 BoxCoin boxCoin = prefab.AddComponent<BoxCoin>();
                 boxCoin.pieces = Pieces(prefab, 4);
                 boxCoin.preCoin = Make("CoinInBox");
@@ -51,7 +52,7 @@ public static class ObjectPrefabs
             case "ItemCoin":
             case "ItemChicken":
                 prefab.tag = "ItemBonus";
-                Look(prefab, kind, 0.5f, 0.5f);
+                Sprite(prefab, kind, 0.5f, 0.5f);
                 prefab.AddComponent<Rigidbody2D>();
                 prefab.AddComponent<PolygonCollider2D>();
                 ItemBonusController item = prefab.AddComponent<ItemBonusController>();
@@ -60,55 +61,55 @@ public static class ObjectPrefabs
                 break;
             case "Jar":
                 prefab.tag = "jar";
-                Look(prefab, kind, 0.5f, 0.7f);
-                Collider(prefab, 0.5f, 0.7f, false);
-                Collider(prefab, 0.7f, 0.9f, true);
+                Sprite(prefab, kind, 0.5f, 0.7f);
+                Box(prefab, 0.5f, 0.7f, false);
+                Box(prefab, 0.7f, 0.9f, true);
                 prefab.AddComponent<Rigidbody2D>().gravityScale = 0;
                 prefab.AddComponent<Jar>();
                 break;
             case "HangingLight":
                 prefab.tag = "light";
-                Look(prefab, kind, 0.5f, 0.8f);
-                Collider(prefab, 0.5f, 0.8f, false);
+                Sprite(prefab, kind, 0.5f, 0.8f);
+                Box(prefab, 0.5f, 0.8f, false);
                 prefab.AddComponent<Rigidbody2D>().gravityScale = 0;
                 prefab.AddComponent<HangingLight>();
                 break;
             case "Torch":
-                Look(prefab, kind, 0.3f, 0.9f);
-                Collider(prefab, 0.3f, 0.9f, true);
+                Sprite(prefab, kind, 0.3f, 0.9f);
+                Box(prefab, 0.3f, 0.9f, true);
                 prefab.AddComponent<Torch>();
                 break;
             case "Decorate":
-                Look(prefab, kind, 1f, 1f);
+                Sprite(prefab, kind, 1f, 1f);
                 prefab.AddComponent<Decorate>().decorates = new[] { new Sprite("Skull", 0.6f, 0.4f), new Sprite("Bones", 0.8f, 0.3f), new Sprite("Web", 1f, 1f) };
                 break;
             case "DoorFinish":
-                Look(prefab, kind, 1.2f, 2f);
-                Collider(prefab, 4f, 6f, true).offset = new Vector2(-1f, 0f);
-                Collider(prefab, 0.2f, 6f, false).offset = new Vector2(1f, 0f);
+                Sprite(prefab, kind, 1.2f, 2f);
+                Box(prefab, 4f, 6f, true).offset = new Vector2(-1f, 0f);
+                Box(prefab, 0.2f, 6f, false).offset = new Vector2(1f, 0f);
                 prefab.AddComponent<AudioSource>();
                 prefab.AddComponent<DoorFinish>().materialHidePlayer = new Material("HidePlayer");
                 break;
             case "ObstacleFire":
             case "ObstacleGreen":
                 prefab.tag = "Fire";
-                Look(prefab, kind, 0.6f, 0.8f);
-                Collider(prefab, 0.6f, 0.8f, true);
+                Sprite(prefab, kind, 0.6f, 0.8f);
+                Box(prefab, 0.6f, 0.8f, true);
                 break;
             case "Earthquake":
-                Look(prefab, kind, 3f, 1f);
+                Sprite(prefab, kind, 3f, 1f);
                 Earthquake earthquake = prefab.AddComponent<Earthquake>();
                 earthquake.shakeAmount = 0.1f;
-                earthquake.soldier = Child(prefab, "soldier", new Vector3(0f, 1f));
-                Look(earthquake.soldier, "soldier", 0.6f, 1f);
+                earthquake.soldier = Child("soldier", prefab.transform, 0f, 1f);
+                Sprite(earthquake.soldier, "soldier", 0.6f, 1f);
                 break;
             case "MovingSmoke":
-                Look(prefab, "Smoke", 2f, 2f);
+                Sprite(prefab, "Smoke", 2f, 2f);
                 prefab.AddComponent<MovingSmoke>();
                 break;
             case "Revival":
-                Collider(prefab, 3f, 1f, true);
-                prefab.AddComponent<Revival>().checkPoint = Child(prefab, "checkPoint", new Vector3(-3f, 3f));
+                Box(prefab, 3f, 1f, true);
+                prefab.AddComponent<Revival>().checkPoint = Child("checkPoint", prefab.transform, -3f, 3f);
                 break;
             case "Burst":
             case "DustEffect":
@@ -129,19 +130,19 @@ public static class ObjectPrefabs
                 Particles(prefab, 0.5f);
                 prefab.AddComponent<CFX_AutoDestructShuriken>();
                 prefab.AddComponent<CFX2_AutoRotate>();
-                GameObject spark = Child(prefab, "spark", new Vector3(0.3f, 0f));
+                GameObject spark = Child("spark", prefab.transform, 0.3f, 0f);
                 Particles(spark, 1f);
                 spark.AddComponent<CFX_Demo_RotateCamera>().rotationCenter = prefab.transform;
                 break;
             case "DoorPiece":
                 prefab.tag = "Piece Door";
-                Look(prefab, kind, 0.4f, 0.4f);
+                Sprite(prefab, kind, 0.4f, 0.4f);
                 prefab.AddComponent<Rigidbody2D>();
                 prefab.AddComponent<PolygonCollider2D>();
                 prefab.AddComponent<Piece>().touchTheGroundEffect = Make("DustEffect").GetComponent<ParticleSystem>();
                 break;
             case "PieceFloor":
-                Collider(prefab, 6f, 0.2f, false);
+                Box(prefab, 6f, 0.2f, false);
                 prefab.AddComponent<TriggerOfPiece>().TouchTheGroundEffect = Make("DustEffect").GetComponent<ParticleSystem>();
                 break;
         }
@@ -153,9 +154,9 @@ public static class ObjectPrefabs
     {
         Vector3 at = door.transform.position;
         GameObject dragon = new GameObject("Dragon");
-        Look(dragon, "Dragon", 2f, 1.2f);
+        Sprite(dragon, "Dragon", 2f, 1.2f);
         GameObject thumb = Marker("thumb", at + new Vector3(0f, 1.5f));
-        Look(thumb, "thumb", 0.6f, 0.6f);
+        Sprite(thumb, "thumb", 0.6f, 0.6f);
         thumb.SetActive(false);
         DragonBreakDoor script = dragon.AddComponent<DragonBreakDoor>();
         script.thumb = thumb;
@@ -174,27 +175,6 @@ public static class ObjectPrefabs
         return marker;
     }
 
-    static GameObject Child(GameObject parent, string name, Vector3 local)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        child.transform.localPosition = local;
-        return child;
-    }
-
-    static void Look(GameObject go, string sprite, float width, float height)
-    {
-        go.AddComponent<SpriteRenderer>().sprite = new Sprite(sprite, width, height);
-    }
-
-    static BoxCollider2D Collider(GameObject go, float width, float height, bool trigger)
-    {
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(width, height);
-        box.isTrigger = trigger;
-        return box;
-    }
-
     static void Particles(GameObject go, float duration)
     {
         go.AddComponent<ParticleSystem>().duration = duration;
@@ -206,10 +186,10 @@ public static class ObjectPrefabs
         var pieces = new GameObject[count];
         for (int i = 0; i < count; i++)
         {
-            pieces[i] = Child(box, "piece" + (i + 1), new Vector3((i % 2 - 0.5f) * 0.4f, (i / 2 - 0.5f) * 0.4f));
+            pieces[i] = Child("piece" + (i + 1), box.transform, (i % 2 - 0.5f) * 0.4f, (i / 2 - 0.5f) * 0.4f);
             pieces[i].tag = "piece";
-            Look(pieces[i], "BoxPiece", 0.3f, 0.3f);
-            Collider(pieces[i], 0.3f, 0.3f, false);
+            Sprite(pieces[i], "BoxPiece", 0.3f, 0.3f);
+            Box(pieces[i], 0.3f, 0.3f, false);
             pieces[i].AddComponent<Rigidbody2D>();
             pieces[i].AddComponent<Piece>().touchTheGroundEffect = Make("DustEffect").GetComponent<ParticleSystem>();
             pieces[i].AddComponent<RotatePiece>();

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>What the scenes and the prefabs are built of.</summary>
+public static class Parts
+{
+    public static GameObject Child(string name, Transform parent, float x = 0, float y = 0)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        go.transform.localPosition = new Vector3(x, y);
+        return go;
+    }
+
+    public static void Sprite(GameObject go, string sprite, float width, float height)
+    {
+        go.AddComponent<SpriteRenderer>().sprite = new Sprite(sprite, width, height);
+    }
+
+    public static BoxCollider2D Box(GameObject go, float width, float height, bool trigger)
+    {
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = trigger;
+        return box;
+    }
+}
