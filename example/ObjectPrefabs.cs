@@ -9,11 +9,7 @@ public static class ObjectPrefabs
 
     public static GameObject Make(string kind)
     {
-        if (!made.TryGetValue(kind, out GameObject prefab))
-        {
-            made[kind] = prefab = Build(kind);
-        }
-        return prefab;
+        return Once(made, kind, Build);
     }
 
     static GameObject Build(string kind)

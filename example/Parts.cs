@@ -1,8 +1,20 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>What the scenes and the prefabs are built of.</summary>
 public static class Parts
 {
+    /// <summary>The prefab of that kind, built on the first call.</summary>
+    public static GameObject Once(Dictionary<string, GameObject> made, string kind, Func<string, GameObject> build)
+    {
+        if (!made.TryGetValue(kind, out GameObject prefab))
+        {
+            made[kind] = prefab = build(kind);
+        }
+        return prefab;
+    }
+
     public static GameObject Child(string name, Transform parent, float x = 0, float y = 0)
     {
         GameObject go = new GameObject(name);
