@@ -29,11 +29,15 @@ public static class Example
         Global.url_get = Global.url_get.Replace("http://score.example:8089", url);
     }
 
-    /// <summary>A fresh start of the scene, at the level given (from 1).</summary>
-    public static void Start(string scene, int level = 1)
+    /// <summary>A fresh start of the scene, at the level given (from 1), with the prefs of the file if one is given.</summary>
+    public static void Start(string scene, int level = 1, string prefs = null)
     {
         Init();
         Host.Reset();
+        if (prefs != null)
+        {
+            Host.LoadPrefs(prefs);
+        }
         SelectController.levelSelect = level - 1;
         Host.LoadScene(scene);
     }
@@ -73,7 +77,7 @@ public static class Example
         }
     }
 
-    /// <summary>The plain renderer: active objects with position, sprite and text.</summary>
+    /// <summary>The plain renderer: active objects with position, rotation when not 0, sprite and text.</summary>
     public static string Show()
     {
         return string.Join(Environment.NewLine, Host.Objects().Where(g => g.activeInHierarchy && (g.GetComponent<SpriteRenderer>()?.sprite != null
@@ -81,14 +85,16 @@ public static class Example
             {
                 Sprite sprite = g.GetComponent<SpriteRenderer>()?.sprite ?? g.GetComponent<Image>()?.sprite;
                 Text text = g.GetComponent<Text>();
-                return string.Format(CultureInfo.InvariantCulture, "{0} ({1:F2}, {2:F2}){3}{4}", g.name, g.transform.position.x, g.transform.position.y,
-                    sprite != null ? " [" + sprite.name + "]" : "", text != null && text.enabled ? " \"" + text.text + "\"" : "");
+                float angle = (g.transform.eulerAngles.z % 360 + 360) % 360;
+                return string.Format(CultureInfo.InvariantCulture, "{0} ({1:F2}, {2:F2}){3}{4}{5}", g.name, g.transform.position.x, g.transform.position.y,
+                    angle != 0 ? " " + angle.ToString("F0", CultureInfo.InvariantCulture) + "°" : "", sprite != null ? " [" + sprite.name + "]" : "", text != null && text.enabled ? " \"" + text.text + "\"" : "");
             }));
     }
 
     public static void Main(string[] args)
     {
-        Start(args.Length > 0 ? args[0] : "Menu", args.Length > 1 ? int.Parse(args[1]) : 1);
+        string prefs = System.IO.Path.Combine(AppContext.BaseDirectory, "prefs.txt");
+        Start(args.Length > 0 ? args[0] : "Menu", args.Length > 1 ? int.Parse(args[1]) : 1, prefs);
         Console.WriteLine("Scene " + (args.Length > 0 ? args[0] : "Menu") + " loaded. Type help for the commands.");
         string line;
         while (!Host.quitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
@@ -99,5 +105,6 @@ public static class Example
                 Console.WriteLine(answer);
             }
         }
+        Host.SavePrefs(prefs);
     }
 }

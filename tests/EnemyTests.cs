@@ -373,7 +373,7 @@ public class EnemyTests
     public void AnAttackingPlayerThumpsABoomerangAndABatBallVanishesOnTheGround(string kind, bool thumped)
     {
         hero.AttackHorizontal();
-        GameObject enemy = Spawn(kind, thumped ? 3 : 1, 0.5f);
+        GameObject enemy = Spawn(kind, 3, 0.5f);
         Host.Frame();
         enemy.SendMessage("Attack");
         GameObject ball = Host.Find(thumped ? "Boomerang(Clone)" : "BallBat(Clone)");

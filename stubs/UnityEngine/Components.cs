@@ -1,5 +1,7 @@
 // Stand-in of the Unity engine (not Unity): components that only record what the scripts do, for the
-// host to read. Nothing is drawn, played or animated.
+// host to read, and animators that fire the events of the clips the host gives them. Nothing is
+// drawn, played or animated.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -55,28 +57,133 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Records the parameters and the last state played; the host fires the events.</summary>
+    public enum AnimatorUpdateMode
+    {
+        Normal,
+        UnscaledTime
+    }
+
+    /// <summary>A clip the host gives an animator: its length, whether it loops, and its events (at a time, the method sent to the animator's object).</summary>
+    public class AnimationClip : Object
+    {
+        public readonly float length;
+        public readonly bool loop;
+        public readonly (float time, string method)[] events;
+
+        public AnimationClip(float length, bool loop, params (float time, string method)[] events)
+        {
+            this.length = length;
+            this.loop = loop;
+            this.events = events;
+        }
+    }
+
+    /// <summary>
+    /// Records the parameters and the last state played, and runs the host's clips, keyed by the name a
+    /// script starts them with: a state played, a trigger, a bool set true (it runs while true), or
+    /// "parameter=value" for an int (a new value ends the parameter's other clips). The entry clip runs
+    /// from the start.
+    /// </summary>
     public class Animator : Behaviour
     {
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
         public string state;
         public int plays;
+        public Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+        public string entry;
+        public AnimatorUpdateMode updateMode;
+        Dictionary<string, float[]> running = new Dictionary<string, float[]>();
+        bool entered;
 
         public void Play(string stateName)
         {
             state = stateName;
             plays++;
+            Begin(stateName);
         }
 
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public void SetInteger(string name, int value) { Set(name, value, name + "=" + value); }
+        public void SetBool(string name, bool value) { Set(name, value, value ? name : null); }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; }
+
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+            Begin(name);
+        }
+
+        void Set(string name, object value, string key)
+        {
+            if (parameters.TryGetValue(name, out object old) && old.Equals(value))
+            {
+                return;
+            }
+            parameters[name] = value;
+            foreach (string other in running.Keys.Where(k => k == name || k.StartsWith(name + "=")).ToList())
+            {
+                running.Remove(other);
+            }
+            Begin(key);
+        }
+
+        void Begin(string key)
+        {
+            if (key != null && clips.ContainsKey(key))
+            {
+                running[key] = new[] { -1f };
+            }
+        }
+
+        /// <summary>Moves the running clips on by a frame, sending the events they pass.</summary>
+        internal void Advance()
+        {
+            if (!entered)
+            {
+                entered = true;
+                Begin(entry);
+            }
+            float dt = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
+            foreach (KeyValuePair<string, float[]> clipTime in running.ToList())
+            {
+                if (!running.TryGetValue(clipTime.Key, out float[] still) || still != clipTime.Value)
+                {
+                    continue;
+                }
+                AnimationClip clip = clips[clipTime.Key];
+                float from = clipTime.Value[0], to = Math.Max(from, 0) + dt;
+                while (true)
+                {
+                    foreach ((float time, string method) in clip.events.Where(e => e.time > from && e.time <= Math.Min(to, clip.length)))
+                    {
+                        gameObject.SendMessage(method);
+                        if (!running.TryGetValue(clipTime.Key, out float[] now) || now != clipTime.Value)
+                        {
+                            goto next;
+                        }
+                    }
+                    if (to < clip.length)
+                    {
+                        clipTime.Value[0] = to;
+                        break;
+                    }
+                    if (!clip.loop)
+                    {
+                        running.Remove(clipTime.Key);
+                        break;
+                    }
+                    from = -1;
+                    to -= clip.length;
+                }
+                next:;
+            }
+        }
 
         internal override Component CopyState()
         {
             var copy = (Animator)base.CopyState();
             copy.parameters = new Dictionary<string, object>(parameters);
+            copy.running = new Dictionary<string, float[]>();
+            copy.entered = false;
             return copy;
         }
     }

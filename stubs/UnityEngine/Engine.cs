@@ -93,6 +93,13 @@ namespace UnityEngine
                     coroutine.Step();
                 }
             }
+            foreach (Animator animator in Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).ToList())
+            {
+                if (animator.enabled && !animator.destroyed && animator.gameObject.activeInHierarchy)
+                {
+                    animator.Advance();
+                }
+            }
             Each(scripts, "LateUpdate");
             Time.time += Time.deltaTime;
             EndOfFrame();
@@ -287,6 +294,17 @@ namespace UnityEngine
         public static void Handle(string method, Func<object[], object> handler)
         {
             AndroidJavaObject.handlers[method] = handler;
+        }
+
+        /// <summary>The prefs kept in the file, as Unity keeps them between runs.</summary>
+        public static void LoadPrefs(string path)
+        {
+            PlayerPrefs.Load(path);
+        }
+
+        public static void SavePrefs(string path)
+        {
+            PlayerPrefs.Save(path);
         }
 
         public static void Seed(int seed)

@@ -344,13 +344,23 @@ namespace UnityEngine
             return found;
         }
 
-        /// <summary>Calls the method, public or private, on each script of this object.</summary>
-        public void SendMessage(string methodName, object value = null)
+        /// <summary>Calls the method, public or private, on each script of this object while it is active.</summary>
+        public void SendMessage(string methodName, object value)
         {
+            if (!activeInHierarchy)
+            {
+                return;
+            }
             foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
             {
                 script.Message(methodName, value);
             }
+        }
+
+        /// <summary>No argument: a method that takes one is not called.</summary>
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, MonoBehaviour.none);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
@@ -395,9 +405,14 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren<T>();
         }
 
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value)
         {
             gameObject.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            gameObject.SendMessage(methodName);
         }
 
         /// <summary>An engine component copies its state into a clone.</summary>
@@ -438,11 +453,18 @@ namespace UnityEngine
             return method;
         }
 
+        internal static readonly object none = new object();
+
         internal void Message(string methodName, object value = null)
         {
             MethodInfo method = Method(methodName);
             if (method == null || destroyed)
             {
+                return;
+            }
+            if (value == none && method.GetParameters().Length == 1)
+            {
+                Debug.LogError(methodName + " needs an argument");
                 return;
             }
             object result;

@@ -1,7 +1,7 @@
 // Stand-in of the Unity engine (not Unity): a plain box physics. Bodies fall and move by velocity;
-// colliders are axis-aligned boxes; overlaps give trigger and collision messages; a dynamic body is
-// pushed out of solid colliders that have no dynamic body, and one resting on top slides to rest
-// (friction 0.4); raycasts find the nearest box.
+// colliders are axis-aligned boxes; overlapping or touching boxes give trigger and collision messages;
+// a dynamic body is pushed out of solid colliders, two dynamic bodies are pushed apart, and one
+// resting on top slides to rest (friction 0.4); raycasts find the nearest box.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -157,7 +157,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const float gravity = -9.81f;
-        const float friction = 0.4f;
+        const float friction = 0.4f, Touch = 1e-4f;
         internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         static List<Collider2D> Colliders()
@@ -168,7 +168,7 @@ namespace UnityEngine
         static bool Overlap(Bounds a, Bounds b, out Vector2 depth)
         {
             depth = new Vector2(Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x), Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y));
-            return depth.x > 0 && depth.y > 0;
+            return depth.x > -Touch && depth.y > -Touch;
         }
 
         internal static void Step(float dt)
@@ -199,9 +199,21 @@ namespace UnityEngine
                         continue;
                     }
                     touching.Add((a, b));
-                    if (!a.isTrigger && !b.isTrigger && bodyA.Dynamic && (bodyB == null || !bodyB.Dynamic))
+                    if (a.isTrigger || b.isTrigger || depth.x <= 0 || depth.y <= 0)
+                    {
+                        continue;
+                    }
+                    if (bodyA.Dynamic && bodyB != null && bodyB.Dynamic)
+                    {
+                        PushApart(bodyA, bodyB, a.bounds, b.bounds, depth);
+                    }
+                    else if (bodyA.Dynamic)
                     {
                         PushOut(bodyA, a.bounds, b.bounds, depth, dt);
+                    }
+                    else if (bodyB != null && bodyB.Dynamic)
+                    {
+                        PushOut(bodyB, b.bounds, a.bounds, depth, dt);
                     }
                 }
             }
@@ -237,6 +249,27 @@ namespace UnityEngine
                     float slow = friction * -gravity * body.gravityScale * dt;
                     body.velocity.x = Math.Abs(body.velocity.x) <= slow ? 0 : body.velocity.x - Math.Sign(body.velocity.x) * slow;
                 }
+            }
+        }
+
+        /// <summary>Each body moves half the smaller overlap away from the other; their velocities toward each other on that axis are zeroed.</summary>
+        static void PushApart(Rigidbody2D bodyA, Rigidbody2D bodyB, Bounds a, Bounds b, Vector2 depth)
+        {
+            if (depth.x < depth.y)
+            {
+                float side = a.center.x < b.center.x ? -1 : 1;
+                bodyA.transform.position += new Vector3(side * depth.x / 2, 0);
+                bodyB.transform.position -= new Vector3(side * depth.x / 2, 0);
+                bodyA.velocity.x = bodyA.velocity.x * side < 0 ? 0 : bodyA.velocity.x;
+                bodyB.velocity.x = bodyB.velocity.x * side > 0 ? 0 : bodyB.velocity.x;
+            }
+            else
+            {
+                float side = a.center.y < b.center.y ? -1 : 1;
+                bodyA.transform.position += new Vector3(0, side * depth.y / 2);
+                bodyB.transform.position -= new Vector3(0, side * depth.y / 2);
+                bodyA.velocity.y = bodyA.velocity.y * side < 0 ? 0 : bodyA.velocity.y;
+                bodyB.velocity.y = bodyB.velocity.y * side > 0 ? 0 : bodyB.velocity.y;
             }
         }
 

@@ -2,6 +2,7 @@
 // HTTP GET) and the Android activity (answered by handlers the host registers).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -81,10 +82,25 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in memory.</summary>
+    /// <summary>Kept in memory; the host may load them from a file and write them back.</summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        /// <summary>One a line: key, tab, i or s, value.</summary>
+        internal static void Load(string path)
+        {
+            foreach (string line in System.IO.File.Exists(path) ? System.IO.File.ReadAllLines(path) : new string[0])
+            {
+                string[] parts = line.Split('\t');
+                values[parts[0]] = parts[1] == "i" ? int.Parse(parts[2]) : (object)parts[2];
+            }
+        }
+
+        internal static void Save(string path)
+        {
+            System.IO.File.WriteAllLines(path, values.Select(p => p.Key + "\t" + (p.Value is int ? "i" : "s") + "\t" + p.Value));
+        }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
