@@ -25,13 +25,13 @@ public static class EnemyPrefabs
                 Sprite(prefab, kind, 0.6f, 1f);
                 prefab.tag = "Soldier";
                 Box(prefab, 0.35f, 1f, true);
-                prefab.AddComponent<Animator>();
+                prefab.AddComponent<Animator>().clips["Attack"] = new AnimationClip(0.5f, false, (0.3f, "Attack"));
                 prefab.AddComponent<AudioSource>();
                 prefab.AddComponent<Soldier>().pieceSoldiers = Pieces(prefab, 3, 0.6f);
                 break;
             case "Ghost":
                 Flyer(prefab, kind, 0.7f, 0.8f);
-                prefab.AddComponent<Animator>();
+                prefab.AddComponent<Animator>().clips["canAttack"] = new AnimationClip(1f, true, (0.2f, "PreAttack"), (0.6f, "Attack"));
                 prefab.AddComponent<AudioSource>();
                 GhostBehavior ghost = prefab.AddComponent<GhostBehavior>();
                 Host.Set(ghost, "boomerangPrefab", Ball("Boomerang", true));
@@ -44,6 +44,8 @@ public static class EnemyPrefabs
             case "Eagle":
                 Flyer(prefab, kind, kind == "Eagle" ? 0.9f : 0.5f, kind == "Eagle" ? 0.6f : 0.4f);
                 prefab.AddComponent<AudioSource>();
+                Animator flight = prefab.AddComponent<Animator>();
+                flight.clips[flight.entry = "Fly"] = new AnimationClip(0.4f, true, (0.2f, "Attack"));
                 BatBehavior bat = prefab.AddComponent<BatBehavior>();
                 Host.Set(bat, "typeBat", System.Enum.Parse<TypeBat>(kind));
                 Host.Set(bat, "ballAttackPrefab", Ball("BallBat", false));
@@ -90,6 +92,7 @@ public static class EnemyPrefabs
                 break;
             case "Boss3":
                 Boss(prefab, kind, 1.6f);
+                prefab.GetComponent<Rigidbody2D>().mass = 0.4f;
                 Boss3 boss3 = prefab.AddComponent<Boss3>();
                 boss3.blood = Blood(prefab, 1.6f);
                 boss3.pieceBoss3 = Pieces(prefab, 4, 1.6f);
@@ -97,6 +100,7 @@ public static class EnemyPrefabs
             case "Boss4":
                 Boss(prefab, kind, 1.4f);
                 Box(prefab, 1.4f, 1.4f, true);
+                prefab.GetComponent<Animator>().clips["attack"] = new AnimationClip(0.8f, false, (0.5f, "TriggerAttack"));
                 Boss4 boss4 = prefab.AddComponent<Boss4>();
                 boss4.blood = Blood(prefab, 1.4f);
                 boss4.pieceBoss4 = Pieces(prefab, 4, 1.4f);
@@ -121,12 +125,12 @@ public static class EnemyPrefabs
         return prefab;
     }
 
-    /// <summary>Feet on the ground (a solid box on a dynamic body), a trigger for contacts, a walking sound.</summary>
+    /// <summary>A trigger for contacts on a dynamic body, its solid box on an untagged child (so a touch gives the script one contact), a walking sound.</summary>
     static GameObject Walker(GameObject go, float width, float height)
     {
         Sprite(go, go.name, width, height);
         go.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
-        Box(go, width, height, false);
+        Box(Child("Body", go.transform), width, height, false);
         Box(go, width, height, true);
         if (go.name != "Spider")
         {
@@ -172,7 +176,7 @@ public static class EnemyPrefabs
     static GameObject Skull(GameObject go)
     {
         Sprite(go, "BrownSkull", 0.6f, 0.6f);
-        go.AddComponent<Animator>();
+        go.AddComponent<Animator>().clips["attack"] = new AnimationClip(0.5f, false, (0.3f, "EmitFire"));
         Box(go, 0.6f, 0.6f, true);
         Child("Flame", go.transform, -0.4f, 0).AddComponent<ParticleSystem>();
         go.AddComponent<BrownSkull>();

@@ -44,7 +44,16 @@ public static class GameScene
         body.mass = 2;
         body.constraints = RigidbodyConstraints2D.FreezeRotation;
         Box(player, 0.8f, 1.2f, false);
-        player.AddComponent<Animator>();
+        Animator animator = player.AddComponent<Animator>();
+        for (int attack = 1; attack <= 4; attack++)
+        {
+            animator.clips["attack=" + attack] = attack <= 2
+                ? new AnimationClip(0.6f, false, (0f, "ResetForcePlayer"), (0.1f, "AddForceVertical"), (0.6f, "Running"), (0.6f, "FinishAttack"))
+                : new AnimationClip(0.5f, false, (0.1f, "AddForceHorizontal"), (0.5f, "FinishAttack"));
+        }
+        animator.clips["die"] = new AnimationClip(0.5f, false, (0f, "StartDie"));
+        animator.clips["run=" + (int)StateRun.RunBackHigh] = new AnimationClip(0.4f, false, (0.4f, "DieH"));
+        animator.clips["run=" + (int)StateRun.RunBackLow] = animator.clips["run=" + (int)StateRun.Falling] = new AnimationClip(0.4f, false, (0.4f, "DieV"));
         foreach (string clip in new[] { "jump", "attack", "die", "hit", "coin", "zombieDie" })
         {
             player.AddComponent<AudioSource>().clip = new AudioClip(clip);
@@ -161,7 +170,9 @@ public static class GameScene
     {
         GameObject panel = Child(name, canvas.transform, 0, 0);
         panel.AddComponent<Image>().sprite = new Sprite(name, 8, 6);
-        panel.AddComponent<Animator>();
+        Animator animator = panel.AddComponent<Animator>();
+        animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+        animator.clips["Out"] = new AnimationClip(0.3f, false, (0.3f, "AfterAnimation"));
         panel.AddComponent<AudioSource>().clip = new AudioClip(name + "Music");
         return panel;
     }

@@ -58,7 +58,6 @@ public static class ObjectPrefabs
             case "Jar":
                 prefab.tag = "jar";
                 Sprite(prefab, kind, 0.5f, 0.7f);
-                Box(prefab, 0.5f, 0.7f, false);
                 Box(prefab, 0.7f, 0.9f, true);
                 prefab.AddComponent<Rigidbody2D>().gravityScale = 0;
                 prefab.AddComponent<Jar>();

@@ -58,24 +58,21 @@ public class EnemyTests
         hero.SetStateRun(StateRun.RunToWard);
         Assert.True(Host.RunUntil(() => hero.stateRun == StateRun.Idle, 1));
         Assert.Equal("Attack", soldier.GetComponent<Animator>().state);
-        soldier.SendMessage("Attack");
-        Assert.Equal(9, hud.GetLife());
+        Assert.True(Host.RunUntil(() => hud.GetLife() == 9, 1));
         Assert.Equal(StateRun.RunBackLow, hero.stateRun);
     }
 
     [Fact]
     public void E3_GhostThrowsAndReusesItsBoomerangAndIsPushedBackByAnIdlePlayer()
     {
+        CameraController.stateMove = StateMove.Idle;
         GameObject ghost = Spawn("Ghost", 3, 0.2f);
-        Host.Frame();
-        ghost.SendMessage("Attack");
+        Assert.True(Host.RunUntil(() => Host.Find("Boomerang(Clone)") != null, 1));
         GameObject boomerang = Host.Find("Boomerang(Clone)");
         boomerang.SetActive(false);
-        ghost.SendMessage("Attack");
-        Assert.True(boomerang.activeSelf);
+        Assert.True(Host.RunUntil(() => boomerang.activeSelf, 1.1f));
         Assert.Single(Host.Objects(), g => g.name == "Boomerang(Clone)");
-        Assert.True(Host.RunUntil(() => !boomerang.activeSelf, 1));
-        Assert.Equal(9, hud.GetLife());
+        Assert.True(Host.RunUntil(() => hud.GetLife() == 9, 1));
         ghost.transform.position = hero.transform.position;
         Host.Run(0.04f);
         Assert.True(ghost.GetComponent<Rigidbody2D>().velocity.x > 0);
@@ -84,16 +81,13 @@ public class EnemyTests
     [Fact]
     public void E4_YellowBatShootsOnEveryThirdFlapReusingItsBall()
     {
-        GameObject bat = Spawn("BatYellow", 5, 0.5f);
-        Host.Frame();
-        bat.SendMessage("Attack");
+        Spawn("BatYellow", 5, 0.5f);
+        Assert.True(Host.RunUntil(() => Host.Find("BallBat(Clone)") != null, 0.4f));
         GameObject ball = Host.Find("BallBat(Clone)");
         ball.SetActive(false);
-        bat.SendMessage("Attack");
-        bat.SendMessage("Attack");
+        Host.Run(1);
         Assert.False(ball.activeSelf);
-        bat.SendMessage("Attack");
-        Assert.True(ball.activeSelf);
+        Assert.True(Host.RunUntil(() => ball.activeSelf, 0.4f));
         Assert.Single(Host.Objects(), g => g.name == "BallBat(Clone)");
         Assert.True(Host.RunUntil(() => !ball.activeSelf, 1.2f));
         Assert.Equal(9, hud.GetLife());
@@ -193,7 +187,7 @@ public class EnemyTests
         GameObject boss = Spawn("Boss4", 2);
         Host.Frame();
         Assert.True((bool)boss.GetComponent<Animator>().parameters["attack"]);
-        boss.SendMessage("TriggerAttack");
+        Assert.True(Host.RunUntil(() => Host.Find("Fire(Clone)") != null, 1));
         GameObject fire = Host.Find("Fire(Clone)");
         Host.Run(0.3f);
         Assert.Equal(Vector2.zero, fire.GetComponent<Rigidbody2D>().velocity);
@@ -214,8 +208,7 @@ public class EnemyTests
         {
             hero.AttackVertical();
         }
-        Host.Run(1.05f);
-        skull.SendMessage("EmitFire");
+        Assert.True(Host.RunUntil(() => hud.GetLife() == 9, 0.5f));
         Assert.True(skull.GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.Equal(9, hud.GetLife());
         Assert.Equal(knock, hero.stateRun);
@@ -345,25 +338,44 @@ public class EnemyTests
         Assert.True(girl.GetComponent<Rigidbody2D>().velocity.x > 0);
     }
 
-    [Theory]
-    [InlineData("Boss3", 6, 20)]
-    [InlineData("Boss4", 5, 4)]
-    public void BossLosesAHitToEachAttackingTouchAndDiesAtTheLast(string kind, int hits, int coins)
+    [Fact]
+    public void Boss3LosesAHitToEachAttackingTouchOfARunningPlayerAndDiesAtTheSixth()
+    {
+        hero.SetStateRun(StateRun.RunToWard);
+        GameObject boss = Spawn("Boss3", 6);
+        Transform blood = boss.transform.FindChild("Blood");
+        for (int hit = 1; hit <= 6; hit++)
+        {
+            Assert.True(Host.RunUntil(() => boss.transform.position.x - hero.transform.position.x > 1.3f, 2));
+            Assert.True(Host.RunUntil(() => boss.transform.position.x - hero.transform.position.x < 1.3f, 3));
+            hero.AttackHorizontal();
+            Assert.True(Host.RunUntil(() => boss == null || blood.localScale.x < 2f * (7 - hit) / 6 - 0.01f, 1));
+        }
+        Assert.True(boss == null);
+        Assert.True(Host.Find("Boss3Piece1").activeSelf);
+        Assert.Equal(20, Coins());
+        Assert.Equal(10, hud.GetLife());
+    }
+
+    [Fact]
+    public void Boss4LosesAHitToEachAttackingTouchAndDiesAtTheFifth()
     {
         hero.AttackHorizontal();
-        GameObject boss = Spawn(kind, 6);
+        GameObject boss = Spawn("Boss4", 6);
         Transform blood = boss.transform.FindChild("Blood");
-        for (int hit = 0; hit < hits; hit++)
+        for (int hit = 0; hit < 5; hit++)
         {
-            Assert.Equal(2f * (hits - hit) / hits, blood.localScale.x, 3);
+            Assert.Equal(2f * (5 - hit) / 5, blood.localScale.x, 3);
+            hero.AttackHorizontal();
             boss.transform.position = hero.transform.position + new Vector3(0.5f, 0.2f);
+            boss.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             Host.Run(0.06f);
             boss.transform.position += new Vector3(6, 0);
             Host.Frame();
         }
         Assert.True(boss == null);
-        Assert.True(Host.Find(kind + "Piece1").activeSelf);
-        Assert.Equal(coins, Coins());
+        Assert.True(Host.Find("Boss4Piece1").activeSelf);
+        Assert.Equal(4, Coins());
         Assert.Equal(10, hud.GetLife());
     }
 
@@ -372,14 +384,13 @@ public class EnemyTests
     [InlineData("BatRed", false)]
     public void AnAttackingPlayerThumpsABoomerangAndABatBallVanishesOnTheGround(string kind, bool thumped)
     {
+        Spawn(kind, 3, 0.5f);
+        string name = thumped ? "Boomerang(Clone)" : "BallBat(Clone)";
+        Assert.True(Host.RunUntil(() => Host.Find(name) != null, 1f));
+        GameObject ball = Host.Find(name);
+        Assert.True(Host.RunUntil(() => !ball.activeSelf || ball.transform.position.x - hero.transform.position.x < 1, 2f));
         hero.AttackHorizontal();
-        GameObject enemy = Spawn(kind, 3, 0.5f);
-        Host.Frame();
-        enemy.SendMessage("Attack");
-        GameObject ball = Host.Find(thumped ? "Boomerang(Clone)" : "BallBat(Clone)");
-        Host.Run(1);
-        Assert.Equal(thumped, ball.activeSelf);
-        Assert.Equal(thumped, ball.GetComponent<Rigidbody2D>().velocity.y > 0);
+        Assert.True(Host.RunUntil(() => thumped ? ball.GetComponent<Rigidbody2D>().velocity.y > 0 : !ball.activeSelf, 1f));
         Assert.Equal(10, hud.GetLife());
     }
 }

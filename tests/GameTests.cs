@@ -61,7 +61,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G1_camera_pans_left_then_breaks_the_door_starts_the_run_and_follows_the_player()
+    public void G1_CameraPansLeftThenBreaksTheDoorStartsTheRunAndFollowsThePlayer()
     {
         Play(1, 1);
         Assert.Equal(-1, Cam.position.x, 1);
@@ -81,7 +81,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_player_runs_on_the_ground_picks_up_coins_jumps_bursts_on_landing_and_dies_in_fire()
+    public void G2_PlayerRunsOnTheGroundPicksUpCoinsJumpsBurstsOnLandingAndDiesInFire()
     {
         Play(1, 2.6f);
         Player hero = Hero;
@@ -90,7 +90,6 @@ public class GameTests
         Assert.Equal("6", Hud.txtCoin.text);
         Assert.NotNull(Host.Find("CoinExplosion(Clone)"));
         Assert.True(Host.Click("btnAttackVer"));
-        hero.SendMessage("AddForceVertical");
         Host.Run(0.3f);
         Assert.False(hero.IsGround());
         Assert.True(Host.RunUntil(() => hero.IsGround(), 2));
@@ -101,7 +100,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_hud_shows_the_level_counts_coins_pauses_on_escape_and_freezes_into_game_over_at_no_life()
+    public void G3_HudShowsTheLevelCountsCoinsPausesOnEscapeAndFreezesIntoGameOverAtNoLife()
     {
         Play(3, 0.1f);
         CanvasController hud = Hud;
@@ -117,7 +116,8 @@ public class GameTests
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0, PlayerPrefs.GetInt("sound"));
         Host.Click("Continue");
-        hud.pPause.SendMessage("AfterAnimation");
+        Host.Run(0.5f);
+        Assert.Equal(1f, Time.timeScale);
         Die(10);
         Host.Frame();
         Assert.Equal(0f, Time.timeScale);
@@ -132,7 +132,7 @@ public class GameTests
     [InlineData("Continue", 2, false)]
     [InlineData("Retry", 2, true)]
     [InlineData("Menu", 0, true)]
-    public void G4_pause_buttons_act_after_the_panels_animation(string button, int scene, bool reloaded)
+    public void G4_PauseButtonsActAfterThePanelsAnimation(string button, int scene, bool reloaded)
     {
         Play(1, 0.1f);
         Player before = Hero;
@@ -140,38 +140,45 @@ public class GameTests
         Host.Frame();
         Assert.True(Host.Click(button));
         Assert.Equal("Out", Of<Animator>("pPause").state);
-        Host.Find("pPause").SendMessage("AfterAnimation");
-        Host.Frame();
+        Host.Run(0.5f);
         Assert.Equal((1f, 1, scene), (Time.timeScale, PlayerPrefs.GetInt("sound"), Application.loadedLevel));
         Assert.Equal(reloaded, before == null);
+    }
+
+    [Fact]
+    public void AMessageToTheInactivePauseDoesNotUnfreezeTheGameOver()
+    {
+        Play(1, 0.1f);
+        Die(10);
+        Host.Find("pPause").SendMessage("AfterAnimation");
+        Host.Frame();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Hud.pGamOver.activeSelf);
     }
 
     [Theory]
     [InlineData("Retry", 2)]
     [InlineData("Menu", 0)]
-    public void G5_game_over_buttons_reload_or_leave_with_time_running(string button, int scene)
+    public void G5_GameOverButtonsReloadOrLeaveWithTimeRunning(string button, int scene)
     {
         Play(2, 0.1f);
         Die(10);
         Player before = Hero;
         Assert.True(Host.Click(button));
-        Host.Find("pGamOver").SendMessage("AfterAnimation");
-        Host.Frame();
+        Host.Run(0.5f);
         Assert.True(before == null);
         Assert.Equal((1f, false, scene), (Time.timeScale, CanvasController.isGameOverOrNext, Application.loadedLevel));
     }
 
     [Fact]
-    public void G6_next_level_panel_unlocks_the_next_level_and_next_plays_it()
+    public void G6_NextLevelPanelUnlocksTheNextLevelAndNextPlaysIt()
     {
         Play(1, 0.1f);
         Hud.SendMessage("FinishGame");
         Assert.True(Hud.pNextLevel.activeSelf);
         Assert.Equal("Your score : 0", Text(Hud.pNextLevel, "txtScore"));
         Assert.True(Host.Click("Next"));
-        Host.Find("pNextLevel").SendMessage("AfterAnimation");
-        Host.Frame();
-        Host.Frame();
+        Host.Run(0.5f);
         Assert.Equal(1, PlayerPrefs.GetInt(GamePreferences.UNLOCK_LEVEL));
         Assert.Equal("Level 2", Hud.txtLevel.text);
         Assert.NotNull(Host.Find("Start1(Clone)"));
@@ -181,7 +188,7 @@ public class GameTests
     [InlineData(1, "Start0", "Map0_0")]
     [InlineData(6, "Start1", "Map5_0")]
     [InlineData(28, "Start3", "Map3_0")]
-    public void G7_start_map_by_level_then_the_levels_first_piece_at_the_start_maps_end_marker(int level, string start, string first)
+    public void G7_StartMapByLevelThenTheLevelsFirstPieceAtTheStartMapsEndMarker(int level, string start, string first)
     {
         Play(level, 0.1f);
         Assert.NotNull(Host.Find(start + "(Clone)"));
@@ -191,7 +198,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_each_end_marker_spawns_one_piece_and_passed_pieces_are_deleted()
+    public void G7_EachEndMarkerSpawnsOnePieceAndPassedPiecesAreDeleted()
     {
         Play(1, 3);
         Func<int> pieces = () => Host.Objects().Count(g => g.GetComponent<LoopMap>() != null);
@@ -207,7 +214,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_a_player_falling_into_a_gap_is_revived_at_the_checkpoint_and_loses_a_life()
+    public void G7_APlayerFallingIntoAGapIsRevivedAtTheCheckpointAndLosesALife()
     {
         Play(3, 0.1f);
         CameraController.stateMove = StateMove.Idle;
@@ -224,7 +231,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_boss_ground_extends_only_while_the_boss_lives_and_level_4_piece_8_follows_its_end()
+    public void G8_BossGroundExtendsOnlyWhileTheBossLivesAndLevel4Piece8FollowsItsEnd()
     {
         Play(5, 0.1f);
         ManagerLoopMap manager = Of<ManagerLoopMap>("ManagerLoopMap");
@@ -246,7 +253,7 @@ public class GameTests
     [InlineData(1, "bg0", null)]
     [InlineData(3, "bg2", "bgFinal3")]
     [InlineData(4, "bg3", "bgFinal4")]
-    public void G9_background_lays_three_tiles_of_the_set_and_moves_a_passed_one_to_the_right_end(int level, string set, string final)
+    public void G9_BackgroundLaysThreeTilesOfTheSetAndMovesAPassedOneToTheRightEnd(int level, string set, string final)
     {
         Play(level, 0.02f);
         List<GameObject> tiles = Host.Objects().Where(g => g.name == set + "(Clone)").ToList();
@@ -266,7 +273,7 @@ public class GameTests
     [InlineData(1, 4, "heartHalf")]
     [InlineData(2, 4, "heartEmpty")]
     [InlineData(3, 3, "heartHalf")]
-    public void Hearts_show_half_lives_and_health_refills_them_up_to_ten(int deaths, int heart, string sprite)
+    public void HeartsShowHalfLivesAndHealthRefillsThemUpToTen(int deaths, int heart, string sprite)
     {
         Play(1, 0.1f);
         Die(deaths);
@@ -279,7 +286,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Attacks_alternate_one_two_vertical_and_three_four_horizontal()
+    public void AttacksAlternateOneTwoVerticalAndThreeFourHorizontal()
     {
         Play(1, 1.7f);
         var seen = new List<int> { Hero.GetStateAttack() };
@@ -294,7 +301,7 @@ public class GameTests
     [Theory]
     [InlineData(3, 5, true)]
     [InlineData(30, 5, false)]
-    public void Best_score_is_saved_and_sent_only_when_beaten(int best, int coins, bool beaten)
+    public void BestScoreIsSavedAndSentOnlyWhenBeaten(int best, int coins, bool beaten)
     {
         Play(1, 0.1f);
         PlayerPrefs.SetInt("COINL0", best);
@@ -315,7 +322,7 @@ public class GameTests
     [InlineData(4, 2)]
     [InlineData(6, 1)]
     [InlineData(9, 0)]
-    public void Stars_turn_yellow_by_the_lives_left_at_the_finish(int deaths, int stars)
+    public void StarsTurnYellowByTheLivesLeftAtTheFinish(int deaths, int stars)
     {
         Play(1, 0.1f);
         Die(deaths);

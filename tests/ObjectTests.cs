@@ -97,6 +97,7 @@ public class ObjectTests : IDisposable
         Assert.Equal(20, Named("CoinInBox(Clone)").Count(c => c.activeSelf));
         Assert.True(Host.RunUntil(() => canvas.txtCoin.text == "20", 1f));
         Assert.True(Host.RunUntil(() => Named("CoinInBox(Clone)").All(c => !c.activeSelf), 3f));
+        hero.AttackHorizontal();
         second.transform.position = player.transform.position + new Vector3(0.3f, 0f);
         Assert.True(Host.RunUntil(() => second == null, 0.1f));
         Assert.Equal(20, Named("CoinInBox(Clone)").Count(c => c.activeSelf));

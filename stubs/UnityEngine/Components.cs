@@ -80,7 +80,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Records the parameters and the last state played, and runs the host's clips, keyed by the name a
-    /// script starts them with: a state played, a trigger, a bool set true (it runs while true), or
+    /// script starts them with: a state played (not restarted while it runs), a trigger, a bool set true (it runs while true), or
     /// "parameter=value" for an int (a new value ends the parameter's other clips). The entry clip runs
     /// from the start.
     /// </summary>
@@ -95,11 +95,15 @@ namespace UnityEngine
         Dictionary<string, float[]> running = new Dictionary<string, float[]>();
         bool entered;
 
+        /// <summary>Starts the state's clip unless it is running already.</summary>
         public void Play(string stateName)
         {
             state = stateName;
             plays++;
-            Begin(stateName);
+            if (!running.ContainsKey(stateName))
+            {
+                Begin(stateName);
+            }
         }
 
         public void SetInteger(string name, int value) { Set(name, value, name + "=" + value); }
