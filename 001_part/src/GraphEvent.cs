@@ -107,7 +107,7 @@ public class HighScore : MonoBehaviour
             XDocument doc = XDocument.Parse(www.text);
             string str_count = doc.Descendants("results").Select(x => (string)x.Attribute("count").Value).ToList()[0];
             count = int.Parse(str_count);
-            this.countpage = count / 30;
+            this.countpage = (count + 29) / 30;
             StartCoroutine(GetMyScore(url_myscore + mark));
 
             var items = from x in doc.Descendants("items")
@@ -221,7 +221,7 @@ public class HighScore : MonoBehaviour
     internal void GoToPage(int value)
     {
         int s = page + value;
-        if (s > 0 && s < this.countpage)
+        if (s > 0 && s <= this.countpage)
         {
             switch (value)
             {
