@@ -23,7 +23,7 @@ public static class MenuScene
 
         GameObject menuObject = Child("menu", canvas.transform);
         Menu menu = menuObject.AddComponent<Menu>();
-        menuObject.AddComponent<Animator>();
+        Animator(menuObject, "OutMenu", 0.5f, "TriggerButton");
         AudioSource click = menuObject.AddComponent<AudioSource>();
         click.clip = new AudioClip("click");
         menu.btnPlay = Button("btnPlay", menuObject.transform, menu.Play);
@@ -37,13 +37,13 @@ public static class MenuScene
         musicSource.clip = new AudioClip("menuMusic");
 
         GameObject fade = Child("fade", canvas.transform);
-        fade.AddComponent<Animator>();
+        Animator(fade);
         fade.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
         menu.pnFade = fade;
 
         GameObject pSetting = Child("pSetting", canvas.transform);
         Setting setting = pSetting.AddComponent<Setting>();
-        pSetting.AddComponent<Animator>();
+        Animator(pSetting, "FadeOut", 0.3f, "TriggerAnimSetting");
         setting.fade = fade;
         setting.menu = menuObject;
         setting.audioClick = click;
@@ -60,7 +60,7 @@ public static class MenuScene
         GameObject pHighscore = Child("pHighscore", canvas.transform);
         PHighscore panel = pHighscore.AddComponent<PHighscore>();
         HighScore high = pHighscore.AddComponent<HighScore>();
-        pHighscore.AddComponent<Animator>();
+        Animator(pHighscore, "Close", 0.3f, "TriggerAnimSetting");
         panel.fade = fade;
         panel.animMenu = menuObject.GetComponent<Animator>();
         panel.audioClick = click;
@@ -81,7 +81,7 @@ public static class MenuScene
 
         GameObject pExit = Child("pExit", canvas.transform);
         PExit exit = pExit.AddComponent<PExit>();
-        pExit.AddComponent<Animator>();
+        Animator(pExit, "Out", 0.3f, "TriggerAnimExit");
         exit.fade = fade;
         exit.audioClick = click;
         Button("btnYes", pExit.transform, exit.Yes);
@@ -118,6 +118,17 @@ public static class MenuScene
             }
         }
         return row;
+    }
+
+    /// <summary>A UI animator: on unscaled time, as the panels play while time is frozen; its clip, if any, sends the method at its end.</summary>
+    static void Animator(GameObject go, string clip = null, float length = 0, string method = null)
+    {
+        Animator animator = go.AddComponent<Animator>();
+        animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+        if (clip != null)
+        {
+            animator.clips[clip] = new AnimationClip(length, false, (length, method));
+        }
     }
 
     static Button Button(string name, Transform parent, Action onClick)
