@@ -19,8 +19,7 @@ public class MenuTests
         if (button != null)
         {
             Assert.True(Host.Click(button));
-            menu.SendMessage("TriggerButton");
-            Host.Frame();
+            Host.Run(1);
         }
         return menu;
     }
@@ -29,11 +28,13 @@ public class MenuTests
 
     static bool Active(string name) => Host.Find(name).activeInHierarchy;
 
+    static bool Shown(string row) => Host.Find(row)?.transform.FindChild("Order").GetComponent<Text>().text == row;
+
     [Theory]
     [InlineData("btnSetting", "pSetting")]
     [InlineData("btnShop", "pHighscore")]
     [InlineData("btnPlay", null)]
-    public void M1_menu_button_plays_out_then_opens_its_panel_or_loads_select(string button, string panel)
+    public void M1_MenuButtonPlaysOutThenOpensItsPanelOrLoadsSelect(string button, string panel)
     {
         GameObject menu = Open();
         Assert.True(Host.Click(button));
@@ -41,9 +42,9 @@ public class MenuTests
         Assert.Equal(0f, Img(button).color.b);
         Assert.Equal(2, new[] { "btnPlay", "btnSetting", "btnShop" }.Count(b => !Img(b).raycastTarget));
         Assert.Equal("OutMenu", menu.GetComponent<Animator>().state);
-        menu.SendMessage("TriggerButton");
-        Assert.True(new[] { "btnPlay", "btnSetting", "btnShop" }.All(b => Img(b).raycastTarget));
-        Host.Frame();
+        Image[] buttons = new[] { "btnPlay", "btnSetting", "btnShop" }.Select(Img).ToArray();
+        Host.Run(1);
+        Assert.True(buttons.All(b => b.raycastTarget));
         if (panel == null)
         {
             Assert.Equal(1, Application.loadedLevel);
@@ -56,14 +57,14 @@ public class MenuTests
     [Theory]
     [InlineData(1)]
     [InlineData(0)]
-    public void M2_menu_music_plays_on_start_only_when_music_is_on(int music)
+    public void M2_MenuMusicPlaysOnStartOnlyWhenMusicIsOn(int music)
     {
         Open(null, 1, music);
         Assert.Equal(music == 1, Host.Find("musicMenu").GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]
-    public void M3_settings_toggle_sound_and_music_both_ways_then_close()
+    public void M3_SettingsToggleSoundAndMusicBothWaysThenClose()
     {
         GameObject menu = Open("btnSetting");
         AudioSource music = Host.Find("musicMenu").GetComponent<AudioSource>();
@@ -79,7 +80,7 @@ public class MenuTests
         Assert.True(music.isPlaying);
         Host.Click("btnClose");
         Assert.Equal("FadeOut", Host.Find("fade").GetComponent<Animator>().state);
-        Host.Find("pSetting").SendMessage("TriggerAnimSetting");
+        Host.Run(1);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal("Menu", menu.GetComponent<Animator>().state);
         Assert.False(Active("pSetting") || Active("fade"));
@@ -88,22 +89,21 @@ public class MenuTests
     [Theory]
     [InlineData("btnYes", true)]
     [InlineData("btnNo", false)]
-    public void M4_exit_panel_yes_quits_no_hides(string button, bool quits)
+    public void M4_ExitPanelYesQuitsNoHides(string button, bool quits)
     {
         Open();
         Host.Click("btnExit");
         Assert.True(Active("fade") && Active("pExit"));
         Host.Click(button);
-        Host.Find("pExit").SendMessage("TriggerAnimExit");
+        Host.Run(1);
         Assert.Equal(quits, Host.quitRequested);
         Assert.Equal(quits, Active("pExit") && Active("fade"));
     }
 
     [Fact]
-    public void M5_leaderboard_shows_rows_own_score_and_pages_while_time_is_frozen()
+    public void M5_LeaderboardShowsRowsAndOwnScoreAndPagesToTheLastPageWhileTimeIsFrozen()
     {
         Example.Init();
-        MenuScene.SeedScores(95, "m5p");
         Get(string.Format(Global.url_up, 99999, "Me", SystemInfo.deviceUniqueIdentifier, "me@mail", Global.id));
         Open("btnShop");
         HighScore high = Host.Find("pHighscore").GetComponent<HighScore>();
@@ -117,14 +117,19 @@ public class MenuTests
         Assert.Equal(99999, high.myscore);
         Host.Click("btnPrev");
         Assert.Equal(1, high.page);
+        // The scene's 100 demo players and Me: the fourth page is the last, rows 91 to 101.
+        foreach (string last in new[] { "60", "90", "101" })
+        {
+            Host.Click("btnNext");
+            Assert.True(Host.RunUntil(() => Shown(last), 3));
+        }
+        Assert.True(Shown("91") && Host.Find("1") == null);
         Host.Click("btnNext");
-        Assert.True(Host.RunUntil(() => Host.Find("31")?.GetComponentInChildren<Text>()?.text == "31", 3));
-        Assert.Null(Host.Find("1"));
-        Assert.Equal(2, high.page);
-        Host.Click("btnPrev");
-        Assert.True(Host.RunUntil(() => Host.Find("1") != null, 3));
+        Host.Run(0.5f);
+        Assert.Equal(4, high.page);
+        Assert.True(Shown("91") && Shown("101"));
         Host.Click("btnOk");
-        Host.Find("pHighscore").SendMessage("TriggerAnimSetting");
+        Host.Run(1);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Active("pHighscore") || Active("fade"));
     }
@@ -132,7 +137,7 @@ public class MenuTests
     [Theory]
     [InlineData(RuntimePlatform.Android)]
     [InlineData(RuntimePlatform.LinuxPlayer)]
-    public void M6_identity_read_from_the_activity_only_on_android_by_highscore(RuntimePlatform platform)
+    public void M6_IdentityReadFromTheActivityOnlyOnAndroidByHighscore(RuntimePlatform platform)
     {
         Example.Start("Menu");
         int dialogs = 0;
@@ -154,7 +159,7 @@ public class MenuTests
     [Theory]
     [InlineData(RuntimePlatform.Android)]
     [InlineData(RuntimePlatform.LinuxPlayer)]
-    public void Exit_button_opens_the_activity_dialog_on_android_else_the_exit_panel(RuntimePlatform platform)
+    public void ExitButtonOpensTheActivityDialogOnAndroidElseTheExitPanel(RuntimePlatform platform)
     {
         Example.Start("Menu");
         int dialogs = 0;
@@ -168,10 +173,25 @@ public class MenuTests
         Assert.Equal(!android, Active("pExit"));
     }
 
+    [Fact]
+    public void AClipFiresItsEventAtItsEndWhileTimeRunsOrIsFrozen()
+    {
+        Open();
+        Host.Click("btnSetting");
+        Host.Frame();
+        Assert.False(Active("pSetting"));
+        Host.Run(1);
+        Assert.True(Active("pSetting"));
+        Assert.Equal(0f, Time.timeScale);
+        Host.Click("btnClose");
+        Host.Run(1);
+        Assert.False(Active("pSetting"));
+    }
+
     [Theory]
     [InlineData(1)]
     [InlineData(0)]
-    public void Click_sound_only_when_sound_is_on(int sound)
+    public void ClickSoundOnlyWhenSoundIsOn(int sound)
     {
         Open(null, sound);
         Host.Click("btnPlay");
@@ -181,14 +201,14 @@ public class MenuTests
     [Theory]
     [InlineData(1, 0, "soundOn", "musicOff")]
     [InlineData(0, 1, "soundOff", "musicOn")]
-    public void Settings_show_the_stored_prefs_on_start(int sound, int music, string soundSprite, string musicSprite)
+    public void SettingsShowTheStoredPrefsOnStart(int sound, int music, string soundSprite, string musicSprite)
     {
         Open("btnSetting", sound, music);
         Assert.Equal((soundSprite, musicSprite), (Img("btnSound").sprite.name, Img("btnMusic").sprite.name));
     }
 
     [Fact]
-    public void Leaderboard_without_server_says_so_and_reload_loads_once_one_answers()
+    public void LeaderboardWithoutServerSaysSoAndReloadLoadsOnceOneAnswers()
     {
         Example.Init();
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
