@@ -183,7 +183,7 @@ public static class EnemyPrefabs
         return go;
     }
 
-    /// <summary>Inactive children thrown on death: they fall and land, and the camera removes them by their tag.</summary>
+    /// <summary>Inactive children thrown on death: they fall and land (the hero passes them), and the camera removes them by their tag.</summary>
     static GameObject[] Pieces(GameObject go, int count, float width)
     {
         var pieces = new GameObject[count];
@@ -191,6 +191,7 @@ public static class EnemyPrefabs
         {
             pieces[i] = Child(go.name + "Piece" + (i + 1), go.transform, width * (i - (count - 1) / 2f) / count, 0);
             pieces[i].tag = "piece";
+            pieces[i].layer = LayerMask.NameToLayer("Piece");
             Sprite(pieces[i], go.name + "Piece", 0.25f, 0.25f);
             pieces[i].AddComponent<Rigidbody2D>();
             Box(pieces[i], 0.25f, 0.25f, false);

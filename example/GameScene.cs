@@ -15,7 +15,7 @@ public static class GameScene
     static readonly string[] zombies = { "Spider", "Soldier", "Ghost", "BatYellow", "BatBlue", "BatRed", "Eagle", "BigEye", "DeadGirl", "DeadMan", "Dinosaur", "Hugo", "BrownSkull" };
     static GameObject[] starts, bgMaps;
     static GameObject[][] levels;
-    static GameObject tileStart, tileMid, tileEnd, tileEndNext, tileBoss, platform, platformEnd, bgFinal3, bgFinal4;
+    static GameObject tileStart, tileMid, tileEnd, tileEndNext, tileBoss, platform, platformMid, platformEnd, bgFinal3, bgFinal4;
 
     public static void Build()
     {
@@ -154,7 +154,9 @@ public static class GameScene
         Scores(hud.pNextLevel);
         for (int i = 1; i <= 3; i++)
         {
-            Child("Star" + i, hud.pNextLevel.transform, i - 2, 2).AddComponent<Image>().sprite = hud.starWhite;
+            GameObject star = Child("Star" + i, hud.pNextLevel.transform, i - 2, 2);
+            star.AddComponent<Image>().sprite = hud.starWhite;
+            Place(hud.effectStar, star.transform, 0, 0);
         }
         Button(hud.pNextLevel, "Menu", -2, -1.5f, next.Menu);
         Button(hud.pNextLevel, "Retry", 0, -1.5f, next.Retry);
@@ -197,7 +199,7 @@ public static class GameScene
         return button;
     }
 
-    /// <summary>The door the intro breaks: its pieces wait inactive and are thrown when it breaks.</summary>
+    /// <summary>The door the intro breaks: its pieces wait inactive and are thrown when it breaks, to settle on the start map's floor.</summary>
     static GameObject Door()
     {
         GameObject door = Child("Door", null, -4.4f, Top + 1);
@@ -207,11 +209,8 @@ public static class GameScene
         breaker.pieces = new GameObject[3];
         for (int i = 0; i < breaker.pieces.Length; i++)
         {
-            GameObject piece = breaker.pieces[i] = Child("piece" + (i + 1), door.transform, 0, 0.6f * (i - 1));
-            piece.tag = "piece";
-            Sprite(piece, "doorPiece", 0.4f, 0.4f);
-            Box(piece, 0.4f, 0.4f, false);
-            piece.AddComponent<Rigidbody2D>();
+            GameObject piece = breaker.pieces[i] = Place(ObjectPrefabs.Make("DoorPiece"), door.transform, 0, 0.6f * (i - 1));
+            piece.name = "piece" + (i + 1);
             piece.SetActive(false);
         }
         return door;
@@ -225,8 +224,10 @@ public static class GameScene
         tileEndNext = Tile("groundEndToSpawnNext", 1, 1);
         tileBoss = Tile("groundMidBoss", 2, 1);
         tileBoss.AddComponent<GroundMidBoss>();
-        platform = Tile("platform", 3, 0.4f);
-        platformEnd = Tile("platformEnd", 1, 0.4f);
+        // Platforms: a grown hero runs under them and a vertical attack's jump lands on them.
+        platform = Tile("platform", 3, 0.2f);
+        platformMid = Tile("platformMid", 2, 0.2f);
+        platformEnd = Tile("platformEnd", 1, 0.2f);
         starts = new GameObject[4];
         for (int i = 0; i < starts.Length; i++)
         {
@@ -235,6 +236,7 @@ public static class GameScene
             Coins(map, 8, 14);
             Spawn(map, "Decorate", 4, Top + 0.5f);
             Spawn(map, i % 2 == 0 ? "Torch" : "HangingLight", 11, Top + 1.5f);
+            Place(ObjectPrefabs.Make("PieceFloor"), map.transform, 12, Top - 0.1f);
             starts[i] = Close(map, end, true);
         }
         levels = new GameObject[24][];
@@ -256,12 +258,12 @@ public static class GameScene
         Sprite(bgFinal4 = Host.Prefab("bgFinal4"), "bgFinal4", 16, 10);
     }
 
-    /// <summary>A level's pieces, laid end to end from the start map's end; the last holds the finish door.</summary>
+    /// <summary>A level's pieces, laid end to end from the start map's end; the last (level 4's piece 8, after the boss) holds the finish door.</summary>
     static GameObject[] Level(int level)
     {
         var pieces = new List<GameObject>();
         float x = -12.5f + 1.9775f + 1.985f * 10;
-        int count = level == 4 ? 9 : 3 + level % 3;
+        int count = level == 4 ? 8 : 3 + level % 3;
         for (int j = 0; j < count; j++)
         {
             string name = "Map" + level + "_" + j;
@@ -316,9 +318,9 @@ public static class GameScene
                 break;
             case 4:
                 map.prefLoopStartOW = platformEnd;
-                map.prefLoopMidOW = tileMid;
+                map.prefLoopMidOW = platformMid;
                 map.pointSpawnLoopOW = new[] { Point(map, "Platform", o + 5, Top + 1.8f) };
-                map.numbMidLoopOW = new[] { 2 };
+                map.numbMidLoopOW = new[] { 1 };
                 Spawn(map, "Decorate", o + 3, Top + 0.5f);
                 break;
             default:

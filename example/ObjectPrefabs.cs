@@ -131,13 +131,14 @@ public static class ObjectPrefabs
                 break;
             case "DoorPiece":
                 prefab.tag = "Piece Door";
+                prefab.layer = LayerMask.NameToLayer("Piece");
                 Sprite(prefab, kind, 0.4f, 0.4f);
                 prefab.AddComponent<Rigidbody2D>();
-                prefab.AddComponent<PolygonCollider2D>();
+                prefab.AddComponent<PolygonCollider2D>().sharedMaterial = new PhysicsMaterial2D { friction = 10 };
                 prefab.AddComponent<Piece>().touchTheGroundEffect = Make("DustEffect").GetComponent<ParticleSystem>();
                 break;
             case "PieceFloor":
-                Box(prefab, 6f, 0.2f, false);
+                Box(prefab, 10f, 0.2f, false);
                 prefab.AddComponent<TriggerOfPiece>().TouchTheGroundEffect = Make("DustEffect").GetComponent<ParticleSystem>();
                 break;
         }
@@ -183,6 +184,7 @@ public static class ObjectPrefabs
         {
             pieces[i] = Child("piece" + (i + 1), box.transform, (i % 2 - 0.5f) * 0.4f, (i / 2 - 0.5f) * 0.4f);
             pieces[i].tag = "piece";
+            pieces[i].layer = LayerMask.NameToLayer("Piece");
             Sprite(pieces[i], "BoxPiece", 0.3f, 0.3f);
             Box(pieces[i], 0.3f, 0.3f, false);
             pieces[i].AddComponent<Rigidbody2D>();

@@ -22,6 +22,7 @@ public static class Example
         Host.AddScene("Menu", MenuScene.Build);
         Host.AddScene("Select", () => { });
         Host.AddScene("Game", GameScene.Build);
+        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Piece"));
         server = new ScoreServer.Server();
         string url = server.Start();
         Global.url_up = Global.url_up.Replace("http://score.example:8089", url);

@@ -339,6 +339,18 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AKickedJarKillsABigEyeOnceForItsSixCoins()
+    {
+        GameObject bigEye = Spawn("BigEye", 1.2f);
+        Bounds player = hero.GetComponent<BoxCollider2D>().bounds;
+        Object.Instantiate(ObjectPrefabs.Make("Jar"), new Vector3(player.max.x + 0.2f, GameScene.Top + 0.35f), Quaternion.identity);
+        hero.AttackHorizontal();
+        Assert.True(Host.RunUntil(() => bigEye == null, 1));
+        Assert.Equal(6, Coins());
+        Assert.Equal(3, Host.Objects().Count(g => g.name == "BigEyePiece1" || g.name == "BigEyePiece2" || g.name == "BigEyePiece3"));
+    }
+
+    [Fact]
     public void Boss3LosesAHitToEachAttackingTouchOfARunningPlayerAndDiesAtTheSixth()
     {
         hero.SetStateRun(StateRun.RunToWard);

@@ -74,10 +74,21 @@ public class GameTests
         Assert.True(Host.Click("btnAttackHor"));
         Host.Run(2);
         Assert.InRange(Cam.position.x - Hero.transform.position.x, 3, 4.5f);
-        GameObject piece = Host.Find("Door").transform.GetChild(0).gameObject;
-        piece.transform.position = Cam.position + new Vector3(-8, 0, 10);
+        GameObject jar = UnityEngine.Object.Instantiate(ObjectPrefabs.Make("Jar"), Cam.position + new Vector3(-8, 0, 10), Quaternion.identity);
         Host.Frame();
-        Assert.True(piece == null);
+        Assert.True(jar == null);
+    }
+
+    [Fact]
+    public void G1_TheBrokenDoorsPiecesLandWithDustOnTheStartMapsFloorAndStayThere()
+    {
+        Play(1, 1.7f);
+        Rigidbody2D piece = Host.Find("Door").transform.GetChild(0).GetComponent<Rigidbody2D>();
+        Assert.True(Host.RunUntil(() => Host.Find("DustEffect(Clone)") != null, 2));
+        Assert.True(Host.RunUntil(() => piece.isKinematic, 2));
+        Vector3 landed = piece.transform.position;
+        Host.Run(1);
+        Assert.Equal(landed, piece.transform.position);
     }
 
     [Fact]
@@ -154,6 +165,18 @@ public class GameTests
         Host.Frame();
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Hud.pGamOver.activeSelf);
+    }
+
+    [Fact]
+    public void G6_TheStarsEffectsTurnThenHideWhenTheNextLevelPanelOpens()
+    {
+        Play(1, 0.1f);
+        Hud.SendMessage("FinishGame");
+        GameObject effect = Hud.pNextLevel.transform.FindChild("Star1").GetChild(0).gameObject;
+        Assert.True(effect.activeInHierarchy);
+        Host.Run(0.5f);
+        Assert.NotEqual(0f, effect.transform.localEulerAngles.z);
+        Assert.True(Host.RunUntil(() => !effect.activeSelf, 1));
     }
 
     [Theory]

@@ -211,7 +211,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plays on creation for its duration of scaled time.</summary>
+    /// <summary>Plays on creation and when its object becomes active, for its duration of scaled time.</summary>
     public class ParticleSystem : Component
     {
         public float duration = 1f;

@@ -26,9 +26,13 @@ namespace UnityEngine
             return Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
         }
 
-        /// <summary>Awake once, then OnEnable, for scripts on objects that became active.</summary>
+        /// <summary>Particle systems play, and scripts get Awake once, then OnEnable, on objects that became active.</summary>
         internal static void Wake(GameObject root)
         {
+            foreach (ParticleSystem particles in root.GetComponentsInChildren<ParticleSystem>().Where(p => p.gameObject.activeInHierarchy))
+            {
+                particles.Play();
+            }
             Wake(root.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject.activeInHierarchy).ToList());
         }
 

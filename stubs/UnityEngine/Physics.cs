@@ -1,7 +1,7 @@
 // Stand-in of the Unity engine (not Unity): a plain box physics. Bodies fall and move by velocity;
 // colliders are axis-aligned boxes; overlapping or touching boxes give trigger and collision messages;
 // a dynamic body is pushed out of solid colliders, two dynamic bodies are pushed apart, and one
-// resting on top slides to rest (friction 0.4); raycasts find the nearest box.
+// resting on top slides to rest (friction 0.4 unless the colliders' materials say otherwise); raycasts find the nearest box.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,10 +43,16 @@ namespace UnityEngine
         }
     }
 
+    public class PhysicsMaterial2D : Object
+    {
+        public float friction = 0.4f;
+    }
+
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
 
         internal virtual Vector2 BoxSize
         {
@@ -157,8 +163,25 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const float gravity = -9.81f;
-        const float friction = 0.4f, Touch = 1e-4f;
+        const float defaultFriction = 0.4f, Touch = 1e-4f;
         internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        /// <summary>Colliders on these two layers neither touch nor push each other (the project's collision matrix).</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            foreach ((int, int) pair in new[] { (layer1, layer2), (layer2, layer1) })
+            {
+                if (ignore)
+                {
+                    ignored.Add(pair);
+                }
+                else
+                {
+                    ignored.Remove(pair);
+                }
+            }
+        }
 
         static List<Collider2D> Colliders()
         {
@@ -194,7 +217,8 @@ namespace UnityEngine
                 foreach (Collider2D b in colliders)
                 {
                     Rigidbody2D bodyB = b.attachedBody;
-                    if (b == a || bodyB == bodyA || (bodyB != null && b.GetHashCode() < a.GetHashCode()) || !Overlap(a.bounds, b.bounds, out Vector2 depth))
+                    if (b == a || bodyB == bodyA || (bodyB != null && b.GetHashCode() < a.GetHashCode()) || ignored.Contains((a.gameObject.layer, b.gameObject.layer))
+                        || !Overlap(a.bounds, b.bounds, out Vector2 depth))
                     {
                         continue;
                     }
@@ -209,11 +233,11 @@ namespace UnityEngine
                     }
                     else if (bodyA.Dynamic)
                     {
-                        PushOut(bodyA, a.bounds, b.bounds, depth, dt);
+                        PushOut(bodyA, a.bounds, b.bounds, depth, dt * Friction(a, b));
                     }
                     else if (bodyB != null && bodyB.Dynamic)
                     {
-                        PushOut(bodyB, b.bounds, a.bounds, depth, dt);
+                        PushOut(bodyB, b.bounds, a.bounds, depth, dt * Friction(a, b));
                     }
                 }
             }
@@ -231,7 +255,13 @@ namespace UnityEngine
             contacts = touching;
         }
 
-        static void PushOut(Rigidbody2D body, Bounds a, Bounds b, Vector2 depth, float dt)
+        /// <summary>The two colliders' frictions mixed (the square root of their product), 0.4 for one without a material.</summary>
+        static float Friction(Collider2D a, Collider2D b)
+        {
+            return (float)Math.Sqrt((a.sharedMaterial?.friction ?? defaultFriction) * (b.sharedMaterial?.friction ?? defaultFriction));
+        }
+
+        static void PushOut(Rigidbody2D body, Bounds a, Bounds b, Vector2 depth, float frictionDt)
         {
             if (depth.x < depth.y)
             {
@@ -246,7 +276,7 @@ namespace UnityEngine
                 body.velocity.y = 0;
                 if (side > 0)
                 {
-                    float slow = friction * -gravity * body.gravityScale * dt;
+                    float slow = frictionDt * -gravity * body.gravityScale;
                     body.velocity.x = Math.Abs(body.velocity.x) <= slow ? 0 : body.velocity.x - Math.Sign(body.velocity.x) * slow;
                 }
             }
