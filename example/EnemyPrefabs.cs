@@ -116,8 +116,7 @@ public static class EnemyPrefabs
                 float height = kind == "Trap" ? 0.5f : 0.3f;
                 Sprite(prefab, kind, 0.8f, height);
                 prefab.layer = LayerMask.NameToLayer("Trap");
-                BoxCollider2D reach = Box(prefab, 0.8f, kind == "Trap" ? 2 * height : height, true);
-                reach.offset = new Vector2(0, reach.size.y / 2 - height / 2);
+                Box(prefab, 0.8f, height + 0.1f, true).offset = new Vector2(0, 0.05f);
                 Box(prefab, 0.8f, height, false);
                 prefab.AddComponent<Traps>().isFalling = kind == "Trap";
                 break;

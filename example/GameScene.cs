@@ -311,10 +311,10 @@ public static class GameScene
                 break;
             case 3:
                 map.prefNail = EnemyPrefabs.Make("Nail");
-                map.pointSpawnNail = new[] { Point(map, "Nail", o + 7, Top + 0.15f) };
+                map.pointSpawnNail = new[] { Point(map, "Nail", o + 5.5f, Top + 0.15f) };
                 map.prefObstacleFire = ObjectPrefabs.Make("ObstacleFire");
                 map.prefObstacleGreen = ObjectPrefabs.Make("ObstacleGreen");
-                map.pointSpawnObstacle = new[] { Point(map, "Obstacle", o + 5, Top + 0.4f), Point(map, "Obstacle", o + 8.5f, Top + 0.4f) };
+                map.pointSpawnObstacle = new[] { Point(map, "Obstacle", o + 2.5f, Top + 0.4f), Point(map, "Obstacle", o + 8, Top + 0.4f) };
                 break;
             case 4:
                 map.prefLoopStartOW = platformEnd;
