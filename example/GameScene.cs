@@ -292,7 +292,10 @@ public static class GameScene
         Coins(map, o + 1.5f);
         string zombie = zombies[g % zombies.Length];
         map.prefZombie = new[] { EnemyPrefabs.Make(zombie) };
-        map.pointSpawnZombie = new[] { Point(map, "Zombie", o + 10, zombie.StartsWith("Bat") || zombie == "Eagle" ? Top + 2.5f : Top + 0.6f) };
+        // The yellow bat flies at the hero's height for its level shot; blue and red fly high enough
+        // that their falling shot meets the hero before they pass; the eagle carries its skull.
+        float up = zombie == "BatBlue" || zombie == "BatRed" ? 5 : zombie == "Eagle" ? 2.5f : 0.6f;
+        map.pointSpawnZombie = new[] { Point(map, "Zombie", o + 10, Top + up) };
         switch (g % 6)
         {
             case 0:
