@@ -172,9 +172,7 @@ public static class GameScene
     {
         GameObject panel = Child(name, canvas.transform, 0, 0);
         panel.AddComponent<Image>().sprite = new Sprite(name, 8, 6);
-        Animator animator = panel.AddComponent<Animator>();
-        animator.updateMode = AnimatorUpdateMode.UnscaledTime;
-        animator.clips["Out"] = new AnimationClip(0.3f, false, (0.3f, "AfterAnimation"));
+        Animator(panel, "Out", 0.3f, "AfterAnimation");
         panel.AddComponent<AudioSource>().clip = new AudioClip(name + "Music");
         return panel;
     }

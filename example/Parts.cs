@@ -35,4 +35,15 @@ public static class Parts
         box.isTrigger = trigger;
         return box;
     }
+
+    /// <summary>A UI animator: on unscaled time, as the panels play while time is frozen; its clip, if any, sends the method at its end.</summary>
+    public static void Animator(GameObject go, string clip = null, float length = 0, string method = null)
+    {
+        Animator animator = go.AddComponent<Animator>();
+        animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+        if (clip != null)
+        {
+            animator.clips[clip] = new AnimationClip(length, false, (length, method));
+        }
+    }
 }
