@@ -138,7 +138,7 @@ public static class ObjectPrefabs
                 prefab.AddComponent<Piece>().touchTheGroundEffect = Make("DustEffect").GetComponent<ParticleSystem>();
                 break;
             case "PieceFloor":
-                Box(prefab, 10f, 0.2f, false);
+                Box(prefab, 18f, 0.2f, false);
                 prefab.AddComponent<TriggerOfPiece>().TouchTheGroundEffect = Make("DustEffect").GetComponent<ParticleSystem>();
                 break;
         }

@@ -30,11 +30,13 @@ public static class Example
         Global.url_get = Global.url_get.Replace("http://score.example:8089", url);
     }
 
-    /// <summary>A fresh start of the scene, at the level given (from 1), with the prefs of the file if one is given.</summary>
+    /// <summary>A fresh start of the scene, at the level given (from 1), with the prefs of the file if one is given; Random
+    /// always starts from the same seed, so a session typed twice plays the same.</summary>
     public static void Start(string scene, int level = 1, string prefs = null)
     {
         Init();
         Host.Reset();
+        Host.Seed(1);
         if (prefs != null)
         {
             Host.LoadPrefs(prefs);

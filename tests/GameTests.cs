@@ -80,15 +80,18 @@ public class GameTests
     }
 
     [Fact]
-    public void G1_TheBrokenDoorsPiecesLandWithDustOnTheStartMapsFloorAndStayThere()
+    public void G1_TheBrokenDoorsPiecesLandWithDustOnTheStartMapsFloorAndStayThereEvenAtTheFastestThrow()
     {
-        Play(1, 1.7f);
-        Rigidbody2D piece = Host.Find("Door").transform.GetChild(0).GetComponent<Rigidbody2D>();
+        Example.Start("Game", 1);
+        GameObject[] pieces = Host.Find("Door").GetComponent<Door1Break>().pieces;
+        Assert.True(Host.RunUntil(() => pieces[0].activeSelf, 2));
+        Rigidbody2D[] bodies = pieces.Select(p => p.GetComponent<Rigidbody2D>()).ToArray();
+        Array.ForEach(bodies, body => body.velocity = new Vector2(6, 6));
         Assert.True(Host.RunUntil(() => Host.Find("DustEffect(Clone)") != null, 2));
-        Assert.True(Host.RunUntil(() => piece.isKinematic, 2));
-        Vector3 landed = piece.transform.position;
+        Assert.True(Host.RunUntil(() => bodies.All(body => body.isKinematic), 3));
+        Vector3[] landed = pieces.Select(p => p.transform.position).ToArray();
         Host.Run(1);
-        Assert.Equal(landed, piece.transform.position);
+        Assert.Equal(landed, pieces.Select(p => p.transform.position));
     }
 
     [Fact]
