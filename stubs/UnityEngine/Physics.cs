@@ -168,19 +168,10 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
 
         /// <summary>Colliders on these two layers neither touch nor push each other (the project's collision matrix).</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            foreach ((int, int) pair in new[] { (layer1, layer2), (layer2, layer1) })
-            {
-                if (ignore)
-                {
-                    ignored.Add(pair);
-                }
-                else
-                {
-                    ignored.Remove(pair);
-                }
-            }
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
         }
 
         static List<Collider2D> Colliders()
