@@ -60,6 +60,7 @@ public class EnemyTests
         Assert.Equal("Attack", soldier.GetComponent<Animator>().state);
         Assert.True(Host.RunUntil(() => hud.GetLife() == 9, 1));
         Assert.Equal(StateRun.RunBackLow, hero.stateRun);
+        Assert.Equal(1, soldier.GetComponent<Animator>().plays);
     }
 
     [Fact]
@@ -141,6 +142,20 @@ public class EnemyTests
         Assert.Equal(1, man.GetComponents<AudioSource>()[1].plays);
         Assert.Equal(8, Coins());
         Assert.True(man != null && man.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
+    }
+
+    [Fact]
+    public void E7_DeadManKilledByAMovingJarStaysPutAndHarmless()
+    {
+        GameObject man = Spawn("DeadMan", 3);
+        Object.Instantiate(ObjectPrefabs.Make("Jar"), man.transform.position, Quaternion.identity).GetComponent<Rigidbody2D>().velocity = new Vector2(2, 0);
+        Assert.True(Host.RunUntil(() => man.GetComponent<Animator>().parameters.ContainsKey("die"), 0.2f));
+        Vector3 dead = man.transform.position;
+        Host.Run(0.5f);
+        Assert.Equal(dead.x, man.transform.position.x, 3);
+        man.transform.position = hero.transform.position;
+        Assert.Equal(8, Coins());
+        Assert.Equal(10, hud.GetLife());
     }
 
     [Fact]
@@ -319,13 +334,13 @@ public class EnemyTests
     }
 
     [Theory]
-    [InlineData("ledge")]
-    [InlineData("wall")]
-    [InlineData("trap")]
-    public void WalkerTurnsAtALedgeAWallOrATrap(string obstacle)
+    [InlineData("DeadGirl", "ledge")]
+    [InlineData("Spider", "wall")]
+    [InlineData("Hugo", "trap")]
+    public void WalkerTurnsAtALedgeAWallOrATrapAheadEitherWay(string kind, string obstacle)
     {
-        GameObject girl = Spawn("DeadGirl", 3, obstacle == "ledge" ? 2 : 0);
-        Vector3 foot = girl.GetComponent<DeadGirlBehavior>().tranCheckGround.position;
+        GameObject girl = Spawn(kind, 3, obstacle == "ledge" ? 2 : 0);
+        Vector3 foot = girl.transform.FindChild("CheckGround").position;
         GameObject block = obstacle == "trap" ? Object.Instantiate(EnemyPrefabs.Make("Nail")) : new GameObject("Block");
         if (obstacle != "trap")
         {
@@ -336,6 +351,11 @@ public class EnemyTests
         Assert.True(Host.RunUntil(() => girl.transform.localScale.x < 0, 1));
         Host.Frame();
         Assert.True(girl.GetComponent<Rigidbody2D>().velocity.x > 0);
+        if (obstacle != "ledge")
+        {
+            Object.Instantiate(block, girl.transform.FindChild("CheckGround").position + new Vector3(0.75f, 0.1f), Quaternion.identity);
+            Assert.True(Host.RunUntil(() => girl.transform.localScale.x > 0, 1));
+        }
     }
 
     [Fact]
@@ -389,6 +409,15 @@ public class EnemyTests
         Assert.True(Host.Find("Boss4Piece1").activeSelf);
         Assert.Equal(4, Coins());
         Assert.Equal(10, hud.GetLife());
+    }
+
+    [Fact]
+    public void AMovingJarCostsBoss4OneHitNotOneAFrame()
+    {
+        GameObject boss = Spawn("Boss4", 6);
+        Object.Instantiate(ObjectPrefabs.Make("Jar"), boss.transform.position, Quaternion.identity).GetComponent<Rigidbody2D>().velocity = new Vector2(0.5f, 0);
+        Host.Run(0.2f);
+        Assert.Equal(1.6f, boss.transform.FindChild("Blood").localScale.x, 3);
     }
 
     [Theory]

@@ -152,6 +152,8 @@ public class GameTests
         Player before = Hero;
         Host.Press(KeyCode.Escape);
         Host.Frame();
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
         Assert.True(Host.Click(button));
         Assert.Equal("Out", Of<Animator>("pPause").state);
         Host.Run(0.5f);
@@ -332,6 +334,8 @@ public class GameTests
         Play(1, 0.1f);
         PlayerPrefs.SetInt("COINL0", best);
         Server(string.Format(Global.url_up, 777, "x", SystemInfo.deviceUniqueIdentifier, "", Global.id));
+        PlayerPrefs.SetString(Global._pf_email, "a@b");
+        PlayerPrefs.SetString(Global._pf_name, "Ann");
         for (int i = 0; i < coins; i++)
         {
             Hud.AddCoin();
@@ -341,6 +345,8 @@ public class GameTests
         Assert.Equal(Math.Max(best, coins), PlayerPrefs.GetInt("COINL0"));
         Assert.Equal("Your Best Score : " + Math.Max(best, coins), Text(Hud.pGamOver, "txtBestScore"));
         Assert.Equal(beaten ? coins.ToString() : "777", ServerScore());
+        string board = string.Concat(Enumerable.Range(1, 9).Select(page => Server(string.Format(Global.url_top, Global.id) + page)));
+        Assert.Contains(beaten ? "<name>Ann</name><score>5</score><email>a@b</email>" : "<name>x</name><score>777</score>", board);
     }
 
     [Theory]

@@ -147,11 +147,11 @@ public class MenuTests
         Host.Handle("showDialogGame", a => dialogs++);
         bool android = platform == RuntimePlatform.Android;
         Host.Frame();
-        Assert.Equal(android ? "Ann" : "", PlayerPrefs.GetString(Global._pf_email));
+        Assert.Equal(android ? ("x@y", "Ann") : ("", ""), (PlayerPrefs.GetString(Global._pf_email), PlayerPrefs.GetString(Global._pf_name)));
         Assert.Equal(android ? "x@y" : "", HighScore.getEmail());
         Assert.Equal(android ? "x@y" : "", PlayerPrefs.GetString(Global._pf_email));
         Assert.Equal(("x@y", "Ann"), (cls_public.getEmail(), cls_public.getName()));
-        Assert.Equal("Ann", PlayerPrefs.GetString(Global._pf_email));
+        Assert.Equal("Ann", PlayerPrefs.GetString(Global._pf_name));
         cls_public.ExitGame();
         Assert.Equal(1, dialogs);
     }

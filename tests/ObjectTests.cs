@@ -96,6 +96,7 @@ public class ObjectTests : IDisposable
         Assert.True(Host.RunUntil(() => first == null, 0.1f));
         Assert.Equal(20, Named("CoinInBox(Clone)").Count(c => c.activeSelf));
         Assert.True(Host.RunUntil(() => canvas.txtCoin.text == "20", 1f));
+        Assert.True(Host.RunUntil(() => Named("CoinInBox(Clone)").Any(c => c.activeSelf && c.GetComponent<SpriteRenderer>().color.a < 0.5f), 3f));
         Assert.True(Host.RunUntil(() => Named("CoinInBox(Clone)").All(c => !c.activeSelf), 3f));
         hero.AttackHorizontal();
         second.transform.position = player.transform.position + new Vector3(0.3f, 0f);
@@ -193,6 +194,7 @@ public class ObjectTests : IDisposable
         Assert.InRange(quake.transform.localPosition.magnitude, 1e-6f, 0.1f);
         Host.Run(1f);
         Assert.Equal(rest, soldier.localPosition);
+        Assert.Equal(Vector3.zero, quake.transform.localPosition);
     }
 
     [Fact]

@@ -169,9 +169,9 @@ public class BatBehavior : MonoBehaviour {
 					if (!flag) {
 						GameObject ballAttack = Instantiate (ballAttackPrefab, pointStartAttack.position, Quaternion.identity) as GameObject;
 						if (typeBat == TypeBat.BatRed) {
-							ballAttack.GetComponent<ParticleSystem>().startColor = new Color(255, 0, 0, 147);
+							ballAttack.GetComponent<ParticleSystem>().startColor = new Color(1f, 0f, 0f, 147f / 255f);
 						} else if (typeBat == TypeBat.BatYellow) {
-							ballAttack.GetComponent<ParticleSystem>().startColor = new Color(255, 237, 0, 147);
+							ballAttack.GetComponent<ParticleSystem>().startColor = new Color(1f, 237f / 255f, 0f, 147f / 255f);
 						}
 						Shoot (ballAttack.GetComponent<Rigidbody2D> (), typeBat);
 						ballAttacks.Add(ballAttack);

@@ -49,12 +49,12 @@ public class BigEyeBehavior : MonoBehaviour {
 			}
 			rigidBigEye.velocity  = new Vector2(velocityGo, 0);
 
-			// All rays start at tranCheckGround; hitGroundRight points left too, checking for
-			// traps 0.45 ahead instead of ground.
+			// All rays start at tranCheckGround; the wall and trap rays look the way it walks,
+			// hitGroundRight checking for traps 0.45 ahead instead of ground.
 			hitGroundDown = Physics2D.Raycast (tranCheckGround.position, Vector2.down, 0.35f, 1 << LayerMask.NameToLayer ("Ground"));
 			hitPlayerLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.35f, 1 << LayerMask.NameToLayer ("Player"));
-			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
-			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
+			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
+			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
 			// Turns back toward the player if the player is behind while walking right.
 			if (hitPlayerLeft.collider != null && velocityGo > 0) {
 				ChangeDirection ();

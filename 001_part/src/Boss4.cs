@@ -28,6 +28,8 @@ public class Boss4 : MonoBehaviour {
 	private bool playerAttacked, attacked;
 	public GameObject fireToAttack;
 	private IEnumerator ienumAttack;
+	/// <summary> The moving item that last hit the boss: one item, one hit </summary>
+	private GameObject itemHit;
 
 	void Start () {
 		tranBoss4 = gameObject.transform;
@@ -48,9 +50,8 @@ public class Boss4 : MonoBehaviour {
 			ienumAttack = WaitAttack ();
 			StartCoroutine (ienumAttack);
 		} 
-		// ienumAttack is set only once the first attack starts; before that it is null when this
-		// runs.
-		if (distance < 2) {
+		// ienumAttack is set only once the first attack starts; until then there is nothing to stop.
+		if (distance < 2 && ienumAttack != null) {
 			attacked = false;
 			StopCoroutine (ienumAttack);
 		}
@@ -83,7 +84,8 @@ public class Boss4 : MonoBehaviour {
 			// Runs on every stay frame, so several knockbacks can be queued while touching.
 			StartCoroutine(BossRunBack());
 		} else if (tag == "light" || tag == "jar" || tag == "ItemBonus") {
-			if (coll.gameObject.GetComponent<Rigidbody2D> ().velocity != Vector2.zero) {
+			if (coll.gameObject.GetComponent<Rigidbody2D> ().velocity != Vector2.zero && coll.gameObject != itemHit) {
+				itemHit = coll.gameObject;
 				ZombieDie ();			
 			}
 		}

@@ -52,7 +52,7 @@ public class CanvasController : MonoBehaviour
 	
 		void Update ()
 		{
-				if (Input.GetKeyDown (KeyCode.Escape) && !isGameOverOrNext) {
+				if (Input.GetKeyDown (KeyCode.Escape) && !isGameOverOrNext && !pPause.activeSelf) {
 						PauseGame ();
 				}
 		}
@@ -231,8 +231,8 @@ public class CanvasController : MonoBehaviour
 	
 		public void CanControlPlayer (bool canControlPlayer)
 		{
-				btnAttackVer.gameObject.SetActive (false);
-				btnAttackHor.gameObject.SetActive (false);
+				btnAttackVer.gameObject.SetActive (canControlPlayer);
+				btnAttackHor.gameObject.SetActive (canControlPlayer);
 		}
 	
 		/// <summary>
@@ -259,13 +259,13 @@ public class CanvasController : MonoBehaviour
 				string email;
 	
 				email = PlayerPrefs.GetString (Global._pf_email);
-				string username = PlayerPrefs .GetString (Global._pf_email);
+				string username = PlayerPrefs .GetString (Global._pf_name);
 				// Falls back to "Player" when no name is stored.
 				if (string.IsNullOrEmpty (username)) {
 						username = "Player";
 				}
-				// Sends the total coins, name, device id, email and Global.id. Spaces become %20.
-				string url = string.Format (Global.url_up, scoreInformation.GetTotalCoin (), username.Replace (" ", "%20"), uuid, email.Replace (" ", "%20"), Global.id);
+				// Sends the total coins, name, device id, email and Global.id, each escaped for the URL.
+				string url = string.Format (Global.url_up, scoreInformation.GetTotalCoin (), Uri.EscapeDataString (username), uuid, Uri.EscapeDataString (email), Global.id);
 				StartCoroutine (PostHightScore (url));
 		}
 }

@@ -21,7 +21,7 @@ public class CoinInBox : MonoBehaviour
             alpha -= 0.05f;
             spriteCoin.color = new Color(1, 1, 1, alpha);
             yield return new WaitForSeconds(0.1f);
-        } while (alpha <= 0);
+        } while (alpha > 0);
         gameObject.SetActive(false);
     }
 }

@@ -50,10 +50,9 @@ public class DeadGirlBehavior : MonoBehaviour {
 
 			hitGroundDown = Physics2D.Raycast (tranCheckGround.position, Vector2.down, 0.35f, 1 << LayerMask.NameToLayer ("Ground"));
 			hitPlayerLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.35f, 1 << LayerMask.NameToLayer ("Player"));
-			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
-			// Despite its name this ray also points left, the same as the others, and looks only
-			// at the "Trap" layer.
-			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
+			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
+			// Like the wall ray, this one looks the way it walks, and only at the "Trap" layer.
+			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
 
 			// Turns back toward the player only when walking right (positive velocity) with the
 			// player touching the left-facing ray.

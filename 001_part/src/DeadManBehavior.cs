@@ -31,9 +31,6 @@ public class DeadManBehavior : MonoBehaviour {
         rigidDeadMan = gameObject.GetComponent<Rigidbody2D> ();
 		audioDeadMan = gameObject.GetComponents<AudioSource> ();
         managerMusic = new ManagerMusic ();
-		// The attack ray origin is fixed at start, 0.1 below the spawn point, and does not follow
-		// the monster as it walks.
-		posRayCast = new Vector2 (tranDeadMan.position.x, tranDeadMan.position.y-0.1f);
 
 		tranPlayer = GameObject.FindGameObjectWithTag ("Player").transform;
 		canvasController = GameObject.FindGameObjectWithTag ("Canvas").GetComponent<CanvasController> ();
@@ -41,6 +38,8 @@ public class DeadManBehavior : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
+		// The attack ray starts 0.1 below the monster and follows it as it walks.
+		posRayCast = new Vector2 (tranDeadMan.position.x, tranDeadMan.position.y-0.1f);
 		// Triggers the attack animation whenever the player is within 1.5 to the left, even after
 		// the monster has stopped.
 		if (Physics2D.Raycast (posRayCast, Vector2.left, 1.5f, 1 << LayerMask.NameToLayer ("Player")).collider != null) {
@@ -59,8 +58,8 @@ public class DeadManBehavior : MonoBehaviour {
 			rigidDeadMan.velocity = new Vector2 (velocityGo, 0);
 			hitGroundDown = Physics2D.Raycast (tranCheckGround.position, Vector2.down, 0.35f, 1 << LayerMask.NameToLayer ("Ground"));
 			hitPlayerLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.35f, 1 << LayerMask.NameToLayer ("Player"));
-			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
-			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
+			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
+			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
 
 			if (hitPlayerLeft.collider != null && velocityGo > 0) {
 				ChangeDirection ();
@@ -98,10 +97,13 @@ public class DeadManBehavior : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unlike the other monsters this one is never destroyed here; it stays in the scene with its
-    /// "die" animation flag set.
+    /// Unlike the other monsters this one is never destroyed here; it stays in the scene, halted
+    /// and no longer touched, with its "die" animation flag set.
     /// </summary>
     private void ZombieDie(Player scriptPlayer){
+		move = false;
+		rigidDeadMan.velocity = Vector2.zero;
+		GetComponent<Collider2D> ().enabled = false;
 		if (managerMusic.GetSound ()) {
 			// The second AudioSource on the object is the death sound; the first is the walking
 			// sound.

@@ -41,8 +41,8 @@ public class DinosaurBehaivor : MonoBehaviour {
 
 			hitGroundDown = Physics2D.Raycast (tranCheckGround.position, Vector2.down, 0.35f, 1 << LayerMask.NameToLayer ("Ground"));
 			hitPlayerLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.35f, 1 << LayerMask.NameToLayer ("Player"));
-			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
-			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, Vector2.left, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
+			hitGroundLeft = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
+			hitGroundRight = Physics2D.Raycast (tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.45f, 1 << LayerMask.NameToLayer ("Trap"));
 
 			if (hitPlayerLeft.collider != null && velocityGo > 0) {
 				ChangeDirection ();

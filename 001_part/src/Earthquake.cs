@@ -8,6 +8,7 @@ public class Earthquake : MonoBehaviour {
 	public GameObject soldier;
 		
 	Vector2 posSoldier;
+	Vector2 posEarthquake;
 
 	readonly float TIME_EARTHQUAKE = 1.0f;
 	readonly float TIME_NOT_EARTHQUAKE = 2.5f;
@@ -17,6 +18,7 @@ public class Earthquake : MonoBehaviour {
 	void Start () {
 
         posSoldier = soldier.transform.localPosition;
+        posEarthquake = gameObject.transform.localPosition;
         StartCoroutine(Shake());
 	}
 
@@ -47,6 +49,7 @@ public class Earthquake : MonoBehaviour {
         }
         else {
             soldier.transform.localPosition = posSoldier;
+            gameObject.transform.localPosition = posEarthquake;
 		}
 
     }

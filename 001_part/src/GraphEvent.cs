@@ -250,7 +250,12 @@ public class HighScore : MonoBehaviour
 
     void ShowData()
     {
-        page = (int.Parse(ListPlayer[0].Pos) / 30) + 1;//tra ve trang
+        for (int i = 0; i < Content.transform.childCount; i++)
+        {
+            Destroy(Content.transform.GetChild(i).gameObject);
+        }
+        if (ListPlayer.Count > 0)
+            page = (int.Parse(ListPlayer[0].Pos) / 30) + 1;//tra ve trang
         float width = ItemPlayer.GetComponent<RectTransform>().rect.width;
         float height = ListPlayer.Count * dis_y;
         Content.sizeDelta = new Vector2(width, height);
@@ -378,12 +383,12 @@ public class HighScore : MonoBehaviour
     {
         string url;
         string email = PlayerPrefs.GetString(Global._pf_email);
-        string _name = PlayerPrefs.GetString(Global._pf_email);
+        string _name = PlayerPrefs.GetString(Global._pf_name);
         if (string.IsNullOrEmpty(_name))
         {
             _name = "Player";
         }
-        url = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), _name.Replace(" ", "%20"), SystemInfo.deviceUniqueIdentifier, email.Replace(" ", "%20"), Global.id);
+        url = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(_name), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(email), Global.id);
         StartCoroutine(PostHightScore(url));
     }
 
@@ -412,7 +417,7 @@ public class HighScore : MonoBehaviour
             value = activity.Call<string>("getName");
         }
 
-        PlayerPrefs.SetString(Global._pf_email, value);
+        PlayerPrefs.SetString(Global._pf_name, value);
         return value;
     }
 
@@ -460,4 +465,5 @@ public class Global
     public static string _pf_my_page = "my_page";
     public static string _pf_max_score = "max_score";
     public static string _pf_email = "email";
+    public static string _pf_name = "name";
 }

@@ -60,7 +60,9 @@ public class Setting : MonoBehaviour {
 		managerMusic.SetMusic ();
 		if (managerMusic.GetMusic ()) {
 			btnMusic.image.sprite = musicOn;
-			audioClick.Play ();
+			if (managerMusic.GetSound ()) {
+				audioClick.Play ();
+			}
 			audioBGMenu.Play ();
 		}
 		else{

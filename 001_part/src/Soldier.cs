@@ -41,13 +41,14 @@ public class Soldier : MonoBehaviour {
 	}
 
 	void Update () {
-		// The flag is cleared on a hit and set again on the next frame, so Attack cannot restart
-		// on two frames in a row.
-		if(Physics2D.Raycast(tranSoldier.position, Vector2.left, 0.2f, 1 << LayerMask.NameToLayer("Player")).collider != null && exitColliderRaycast)
+		// The flag is cleared when Attack starts and set again once the player has left the ray,
+		// so Attack starts once each time the player comes within reach.
+		bool seePlayer = Physics2D.Raycast(tranSoldier.position, Vector2.left, 0.2f, 1 << LayerMask.NameToLayer("Player")).collider != null;
+		if(seePlayer && exitColliderRaycast)
 		{
 			exitColliderRaycast = false;
 			animSoldier.Play("Attack");
-		}else{
+		}else if(!seePlayer){
 			exitColliderRaycast = true;
 		}
 	}

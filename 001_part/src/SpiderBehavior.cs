@@ -46,9 +46,9 @@ public class SpiderBehavior : MonoBehaviour {
 
 				hitGroundDown = Physics2D.Raycast(tranCheckGround.position, Vector2.down,0.35f, 1 << LayerMask.NameToLayer("Ground"));
 				hitPlayerLeft = Physics2D.Raycast(tranCheckGround.position, Vector2.left, 0.35f, 1 << LayerMask.NameToLayer("Player"));
-				hitGroundLeft = Physics2D.Raycast(tranCheckGround.position, Vector2.left, 0.15f, 1 << LayerMask.NameToLayer("Ground"));
-				// This ray points left too, looking for the Trap layer within 0.45 units.
-				hitGroundRight = Physics2D.Raycast(tranCheckGround.position, Vector2.left, 0.45f, 1 << LayerMask.NameToLayer("Trap"));
+				hitGroundLeft = Physics2D.Raycast(tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.15f, 1 << LayerMask.NameToLayer("Ground"));
+				// This ray looks the way it walks too, for the Trap layer within 0.45 units.
+				hitGroundRight = Physics2D.Raycast(tranCheckGround.position, velocityGo < 0 ? Vector2.left : Vector2.right, 0.45f, 1 << LayerMask.NameToLayer("Trap"));
 
 				// The spider turns back toward a player found on the left ray while it is moving
 				// right.

@@ -34,7 +34,7 @@ public class cls_public : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		 str = jo.Call<string>("getName");
-		PlayerPrefs.SetString(Global._pf_email,str);
+		PlayerPrefs.SetString(Global._pf_name,str);
 		return str;
 	}
 }
