@@ -339,8 +339,8 @@ public class EnemyTests
     [InlineData("Hugo", "trap")]
     public void WalkerTurnsAtALedgeAWallOrATrapAheadEitherWay(string kind, string obstacle)
     {
-        GameObject girl = Spawn(kind, 3, obstacle == "ledge" ? 2 : 0);
-        Vector3 foot = girl.transform.FindChild("CheckGround").position;
+        GameObject walker = Spawn(kind, 3, obstacle == "ledge" ? 2 : 0);
+        Vector3 foot = walker.transform.FindChild("CheckGround").position;
         GameObject block = obstacle == "trap" ? Object.Instantiate(EnemyPrefabs.Make("Nail")) : new GameObject("Block");
         if (obstacle != "trap")
         {
@@ -348,13 +348,13 @@ public class EnemyTests
             block.AddComponent<BoxCollider2D>().size = new Vector2(obstacle == "ledge" ? 1 : 0.8f, 0.3f);
         }
         block.transform.position = foot + (obstacle == "ledge" ? new Vector3(0.4f, -0.2f) : new Vector3(-0.75f, 0.1f));
-        Assert.True(Host.RunUntil(() => girl.transform.localScale.x < 0, 1));
+        Assert.True(Host.RunUntil(() => walker.transform.localScale.x < 0, 1));
         Host.Frame();
-        Assert.True(girl.GetComponent<Rigidbody2D>().velocity.x > 0);
+        Assert.True(walker.GetComponent<Rigidbody2D>().velocity.x > 0);
         if (obstacle != "ledge")
         {
-            Object.Instantiate(block, girl.transform.FindChild("CheckGround").position + new Vector3(0.75f, 0.1f), Quaternion.identity);
-            Assert.True(Host.RunUntil(() => girl.transform.localScale.x > 0, 1));
+            Object.Instantiate(block, walker.transform.FindChild("CheckGround").position + new Vector3(0.75f, 0.1f), Quaternion.identity);
+            Assert.True(Host.RunUntil(() => walker.transform.localScale.x > 0, 1));
         }
     }
 
