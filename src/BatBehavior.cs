@@ -93,8 +93,8 @@ public class BatBehavior : MonoBehaviour {
 			case TypeBat.BatYellow:
 				// A short 2-unit ray to the left on the Player layer; once it hits, canFlyToTop
 				// stays true for good.
-				RaycastHit2D player = Physics2D.Raycast (pointStartAttack.position, Vector2.left, 2f, 1 << LayerMask.NameToLayer ("Player"));
-				if (player.collider != null) {
+				RaycastHit2D hitPlayer = Physics2D.Raycast (pointStartAttack.position, Vector2.left, 2f, 1 << LayerMask.NameToLayer ("Player"));
+				if (hitPlayer.collider != null) {
 					canFlyToTop = true;
 				}
 				if (canFlyToTop) {
@@ -154,19 +154,19 @@ public class BatBehavior : MonoBehaviour {
 			if (flapping3nd == 3) {
 				if (pointStartAttack.position.x > tranPlayer.position.x) {
 					flapping3nd = 0;
-					bool flag = false;
+					bool isFindBall = false;
 					// Reuses an inactive ball from the pool before instantiating; only new balls
 					// get a tint, reused ones keep the tint they were made with.
 					for (int i = 0; i < ballAttacks.Count; i++) {
 						if (!ballAttacks [i].active) {
-							flag = true;
+							isFindBall = true;
 							ballAttacks [i].SetActive (true);
 							ballAttacks [i].transform.position = pointStartAttack.position;
 							Shoot (ballAttacks [i].GetComponent<Rigidbody2D> (), typeBat);
 							break;
 						}
 					}
-					if (!flag) {
+					if (!isFindBall) {
 						GameObject ballAttack = Instantiate (ballAttackPrefab, pointStartAttack.position, Quaternion.identity) as GameObject;
 						if (typeBat == TypeBat.BatRed) {
 							ballAttack.GetComponent<ParticleSystem>().startColor = new Color(1f, 0f, 0f, 147f / 255f);

@@ -11,7 +11,7 @@ public class Boss3 : MonoBehaviour {
 
 	private TypeZombie typeZombie = TypeZombie.Boss3;
 	private readonly int NUMBER_ATTACK = 6;
-	private int numbttackCurrent = 6;
+	private int numberAttackCurrent = 6;
 
 	private Transform tranBoss3;
 	private Rigidbody2D rigidBoss3;
@@ -74,8 +74,8 @@ public class Boss3 : MonoBehaviour {
 
 	/// <summary> Zombie bi tieu diet voi ngon lua or do vat </summary>
 	public void ZombieDie() {
-		numbttackCurrent--;
-		if (numbttackCurrent == 0) {
+		numberAttackCurrent--;
+		if (numberAttackCurrent == 0) {
 			for (int i = 0; i < pieceBoss3.Length; i++) {
 				pieceBoss3 [i].transform.parent = null;
 				pieceBoss3 [i].SetActive (true);
@@ -85,7 +85,7 @@ public class Boss3 : MonoBehaviour {
 			Destroy (gameObject);
 		} else {
 			// Health bar width is 2 at full health; e.g. 3 of 6 hits left gives 2 × 0.5 = 1.
-			blood.localScale = new Vector2(2 * ((float)numbttackCurrent / NUMBER_ATTACK), 1);
+			blood.localScale = new Vector2(2 * ((float)numberAttackCurrent / NUMBER_ATTACK), 1);
 		}
 	}
 

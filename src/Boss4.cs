@@ -12,7 +12,7 @@ public class Boss4 : MonoBehaviour {
 
 	private TypeZombie typeZombie = TypeZombie.Ghost;
 	private readonly int NUMBER_ATTACK = 5;
-	private int numbttackCurrent = 5;
+	private int numberAttackCurrent = 5;
 
 	private Transform tranBoss4;
 	private Rigidbody2D rigidBoss4;
@@ -105,8 +105,8 @@ public class Boss4 : MonoBehaviour {
 
 	/// <summary> Zombie bi tieu diet voi ngon lua or do vat </summary>
 	public void ZombieDie() {
-		numbttackCurrent--;
-		if (numbttackCurrent == 0) {
+		numberAttackCurrent--;
+		if (numberAttackCurrent == 0) {
 			for (int i = 0; i < pieceBoss4.Length; i++) {
 				pieceBoss4 [i].transform.parent = null;
 				pieceBoss4 [i].SetActive (true);
@@ -116,7 +116,7 @@ public class Boss4 : MonoBehaviour {
 			Destroy (gameObject);
 		} else {
 			// Bar width 2 × left / 5; e.g. 4 hits left gives 1.6.
-			blood.localScale = new Vector2(2 * ((float)numbttackCurrent / NUMBER_ATTACK), 1);
+			blood.localScale = new Vector2(2 * ((float)numberAttackCurrent / NUMBER_ATTACK), 1);
 		}
 	}
 

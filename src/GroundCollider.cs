@@ -11,9 +11,9 @@ public class GroundCollider : MonoBehaviour {
             float posXLeftCamera = coll.gameObject.GetComponents<BoxCollider2D>()[0].offset.x+ coll.gameObject.transform.position.x;
             BoxCollider2D boxCollider2DGround = gameObject.GetComponent<BoxCollider2D>();
             Transform tranGround = gameObject.transform;
-            float posXRighGround = boxCollider2DGround.offset.x + boxCollider2DGround.size.x / 2 + tranGround.position.x;
+            float posXRightGround = boxCollider2DGround.offset.x + boxCollider2DGround.size.x / 2 + tranGround.position.x;
             // Deletes the map piece only once the camera has fully passed its ground's right edge.
-            if (posXLeftCamera > posXRighGround)
+            if (posXLeftCamera > posXRightGround)
             {
                 GameObject map = gameObject.transform.parent.gameObject;
                 map.GetComponent<LoopMap>().DeleteAllChild();

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GroundMidBoss : MonoBehaviour {
 
     //CountTouchCamera
-    private int ndTrigger;
+    private int countTouchCamera;
     /// <summary>
     /// The camera must enter twice before the ground is looped, then the count resets.
     /// </summary>
@@ -11,12 +11,12 @@ public class GroundMidBoss : MonoBehaviour {
     {
         if (coll.gameObject.tag == "MainCamera")
         {
-            ndTrigger++;
-            if (ndTrigger == 2)
+            countTouchCamera++;
+            if (countTouchCamera == 2)
             {
                 // Expects LoopMapForBoss three parents up.
                 gameObject.transform.parent.parent.parent.GetComponent<LoopMapForBoss>().LoopGround(gameObject);
-                ndTrigger = 0;
+                countTouchCamera = 0;
             }
         }
     }

@@ -220,8 +220,8 @@ public class HighScore : MonoBehaviour
 
     internal void GoToPage(int value)
     {
-        int s = page + value;
-        if (s > 0 && s <= this.countpage)
+        int nextPage = page + value;
+        if (nextPage > 0 && nextPage <= this.countpage)
         {
             switch (value)
             {

@@ -102,29 +102,29 @@ public class LoopMap : MonoBehaviour {
                 posX = posOrigin.x;
                 posY += sizeOfCoin.y + 0.1f;
             }
-            GameObject temp = Instantiate(prefCoin, new Vector2(posX, posY), Quaternion.identity) as GameObject;
+            GameObject coin = Instantiate(prefCoin, new Vector2(posX, posY), Quaternion.identity) as GameObject;
             // Every coin is parented under the first coin point, whichever point it was spawned
             // from, so pointSpawnCoin must not be empty.
-            temp.transform.parent = pointSpawnCoin[0].transform;
+            coin.transform.parent = pointSpawnCoin[0].transform;
             posX += sizeOfCoin.x + 0.1f;
         }
     }
 
-    void SpawnGeneral(GameObject prefSpawn, Transform poinSpawns) {
+    void SpawnGeneral(GameObject prefSpawn, Transform pointSpawns) {
         if (prefSpawn == null) {
             return;
         }
-        GameObject temp = Instantiate(prefSpawn, poinSpawns.position, Quaternion.identity) as GameObject;
-        temp.transform.parent = poinSpawns.transform;
+        GameObject clone = Instantiate(prefSpawn, pointSpawns.position, Quaternion.identity) as GameObject;
+        clone.transform.parent = pointSpawns.transform;
     }
 
-    void SpawnGeneral(GameObject prefSpawn, Transform[] poinSpawns) {
+    void SpawnGeneral(GameObject prefSpawn, Transform[] pointSpawns) {
 		if (prefSpawn == null) {
 			return;
 		}
-		for (int i = 0; i < poinSpawns.Length; i++) {
-			GameObject temp = Instantiate(prefSpawn, poinSpawns[i].position, Quaternion.identity) as GameObject;
-			temp.transform.parent = poinSpawns[i].transform;
+		for (int i = 0; i < pointSpawns.Length; i++) {
+			GameObject clone = Instantiate(prefSpawn, pointSpawns[i].position, Quaternion.identity) as GameObject;
+			clone.transform.parent = pointSpawns[i].transform;
 		}
 	}
 
@@ -135,9 +135,9 @@ public class LoopMap : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < pointSpawnZombie.Length; i++) {
-			GameObject temp = Instantiate(prefZombie[i], pointSpawnZombie[i].position, Quaternion.identity) 
+			GameObject zombie = Instantiate(prefZombie[i], pointSpawnZombie[i].position, Quaternion.identity) 
 				as GameObject;
-			temp.transform.parent = pointSpawnZombie[i].transform;
+			zombie.transform.parent = pointSpawnZombie[i].transform;
 		}
 	}
 
@@ -151,9 +151,9 @@ public class LoopMap : MonoBehaviour {
         }
         for (int i = 0; i < pointSpawnGroundStart.Length; i++) {
             //Point Start -- Point 1 -- Point 2 ...
-            GameObject temp = Instantiate(prefGroundStart, pointSpawnGroundStart[i].position, Quaternion.identity)
+            GameObject groundStart = Instantiate(prefGroundStart, pointSpawnGroundStart[i].position, Quaternion.identity)
                 as GameObject;
-            temp.transform.parent = pointSpawnGroundStart[i];
+            groundStart.transform.parent = pointSpawnGroundStart[i];
             // Mid pieces are stepped 0.015 narrower than their sprite, and joints are pulled in
             // another 0.015, so neighbouring tiles overlap slightly instead of leaving seams.
             float sizeGroundMidX = (prefGroundMid.GetComponent<SpriteRenderer>().bounds).size.x - 0.015f;
@@ -164,9 +164,9 @@ public class LoopMap : MonoBehaviour {
             float posX = pointSpawnGroundStart[i].position.x + sizeGroundStartX / 2 + sizeGroundMidX / 2 - 0.015f;
             float posY = pointSpawnGroundStart[i].position.y;
             for (int j = 0; j < numbGroundMid[i]; j++) {
-                GameObject temptemp = Instantiate(prefGroundMid, new Vector2(posX, posY), Quaternion.identity)
+                GameObject groundMid = Instantiate(prefGroundMid, new Vector2(posX, posY), Quaternion.identity)
                     as GameObject;
-                temptemp.transform.parent = pointSpawnGroundStart[i];
+                groundMid.transform.parent = pointSpawnGroundStart[i];
                 posX += sizeGroundMidX;
             }
             // Only the last ground run ends with prefGroundEndToSpawnNext; every earlier run ends
@@ -177,16 +177,16 @@ public class LoopMap : MonoBehaviour {
                 // posX has already moved one step past the last mid, so stepping back half a mid
                 // and forward half an end piece puts the end piece flush against the last mid.
                 posX = posX - sizeGroundMidX / 2 + sizeGroundEndToSpawnNextX / 2;
-                GameObject tempTamp = Instantiate(prefGroundEndToSpawnNext, new Vector2(posX, posY), 
+                GameObject groundEnd = Instantiate(prefGroundEndToSpawnNext, new Vector2(posX, posY), 
                     Quaternion.identity) as GameObject;
-                tempTamp.transform.parent = pointSpawnGroundStart[i];
+                groundEnd.transform.parent = pointSpawnGroundStart[i];
             } else {
                 float sizeGroundEndX = (prefGroundEnd.GetComponent<SpriteRenderer>().bounds).size.x
                     - 0.015f;
                 posX = posX - sizeGroundMidX / 2 + sizeGroundEndX / 2;
-                GameObject tempTamp = Instantiate(prefGroundEnd, new Vector2(posX, posY),
+                GameObject groundEnd = Instantiate(prefGroundEnd, new Vector2(posX, posY),
                     Quaternion.identity) as GameObject;
-                tempTamp.transform.parent = pointSpawnGroundStart[i];
+                groundEnd.transform.parent = pointSpawnGroundStart[i];
             }
         }
 	}
@@ -201,9 +201,9 @@ public class LoopMap : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < pointSpawnNotLoopOW.Length; i++) {
-			GameObject temp = Instantiate(prefNotLoopOW, pointSpawnNotLoopOW[i].position, 
+			GameObject platform = Instantiate(prefNotLoopOW, pointSpawnNotLoopOW[i].position, 
 				pointSpawnNotLoopOW[i].rotation) as GameObject;
-			temp.transform.parent = pointSpawnNotLoopOW[i].transform;
+			platform.transform.parent = pointSpawnNotLoopOW[i].transform;
 		}
 	}
 
@@ -216,25 +216,25 @@ public class LoopMap : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < pointSpawnLoopOW.Length; i++) {
-			GameObject temp = Instantiate(prefLoopStartOW, pointSpawnLoopOW[i].position, Quaternion.identity) as GameObject;
-			temp.transform.parent = pointSpawnLoopOW[i].transform;
+			GameObject platformStart = Instantiate(prefLoopStartOW, pointSpawnLoopOW[i].position, Quaternion.identity) as GameObject;
+			platformStart.transform.parent = pointSpawnLoopOW[i].transform;
 			float sizeGroundStartX = (prefLoopStartOW.GetComponent<SpriteRenderer>().bounds).size.x;
 			float sizeGroundMidX = (prefLoopMidOW.GetComponent<SpriteRenderer>().bounds).size.x - 0.015f;
 			float posX = pointSpawnLoopOW[i].position.x + sizeGroundStartX / 2 + sizeGroundMidX / 2 - 0.015f;
 			float posY = pointSpawnLoopOW[i].position.y;
 			for (int j = 0; j < numbMidLoopOW[i]; j++) {
-				GameObject temptemp = Instantiate(prefLoopMidOW, new Vector2(posX, posY), Quaternion.identity) as GameObject;
+				GameObject platformMid = Instantiate(prefLoopMidOW, new Vector2(posX, posY), Quaternion.identity) as GameObject;
 				// Mids and the right cap are parented to the spawn point's parent, not the point
 				// itself; the left cap is parented to the point.
-				temptemp.transform.parent = pointSpawnLoopOW[i].parent;
+				platformMid.transform.parent = pointSpawnLoopOW[i].parent;
 				posX += sizeGroundMidX;
 			}
 			posX = posX - sizeGroundMidX / 2 + sizeGroundStartX / 2 - 0.015f;
-			GameObject tempTamp = Instantiate(prefLoopStartOW, new Vector2(posX, posY), Quaternion.identity) as GameObject;
-			tempTamp.transform.parent = pointSpawnLoopOW[i].parent;
+			GameObject platformEnd = Instantiate(prefLoopStartOW, new Vector2(posX, posY), Quaternion.identity) as GameObject;
+			platformEnd.transform.parent = pointSpawnLoopOW[i].parent;
 			// Negating the x scale flips the start cap so it faces the other way as the closing
 			// end.
-			tempTamp.transform.localScale = new Vector2(-tempTamp.transform.localScale.x, tempTamp.transform.localScale.y);
+			platformEnd.transform.localScale = new Vector2(-platformEnd.transform.localScale.x, platformEnd.transform.localScale.y);
 		}
 	}
 		
@@ -254,16 +254,16 @@ public class LoopMap : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < pointSpawnObstacle.Length; i++) {
-			GameObject temp;
+			GameObject obstacle;
 			// Obstacles alternate by index: even points get fire and odd points get green. Only
 			// the fire prefab is null-checked, so a missing green prefab matters only when there
 			// are two or more points.
 			if (i % 2 == 0) {
-				temp = Instantiate(prefObstacleFire, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation) as GameObject;
+				obstacle = Instantiate(prefObstacleFire, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation) as GameObject;
 			} else {
-				temp = Instantiate(prefObstacleGreen, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation) as GameObject;
+				obstacle = Instantiate(prefObstacleGreen, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation) as GameObject;
 			}
-			temp.transform.parent = pointSpawnObstacle[i].transform;
+			obstacle.transform.parent = pointSpawnObstacle[i].transform;
 		}
 	}
 

@@ -33,19 +33,19 @@ public class LoopMapForBoss : MonoBehaviour {
         if (prefGroundStart == null) {
             return;
         }
-        GameObject temp = Instantiate(prefGroundStart, pointSpawnGroundStart.position, Quaternion.identity)
+        GameObject groundStart = Instantiate(prefGroundStart, pointSpawnGroundStart.position, Quaternion.identity)
                 as GameObject;
-        temp.transform.parent = pointSpawnGroundStart;
+        groundStart.transform.parent = pointSpawnGroundStart;
         float sizeGroundStartX = (prefGroundStart.GetComponent<SpriteRenderer>().bounds).size.x;
         posXGround = pointSpawnGroundStart.position.x + sizeGroundStartX / 2 + widthGroundMid  / 2 - 0.015f;
         for (int j = 0; j < numbGroundMid; j++) {
-            GameObject temptemp = Instantiate(prefGroundMid, new Vector2(posXGround, posYGround), Quaternion.identity)
+            GameObject groundMid = Instantiate(prefGroundMid, new Vector2(posXGround, posYGround), Quaternion.identity)
                 as GameObject;
-            temptemp.transform.parent = pointSpawnGroundStart;
+            groundMid.transform.parent = pointSpawnGroundStart;
             posXGround += widthGroundMid;
         }
-        float tempX = posXGround - widthGroundMid / 2 + widthGroundEnd / 2;
-        groundEnd = Instantiate(prefGroundEndToSpawnNext, new Vector2(tempX, posYGround),
+        float posXGroundEnd = posXGround - widthGroundMid / 2 + widthGroundEnd / 2;
+        groundEnd = Instantiate(prefGroundEndToSpawnNext, new Vector2(posXGroundEnd, posYGround),
             Quaternion.identity) as GameObject;
         groundEnd.transform.parent = pointSpawnGroundStart;
         // Resets the shared extension offset for this arena; LoopGround then adds one mid width

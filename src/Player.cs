@@ -132,10 +132,10 @@ public class Player : MonoBehaviour {
         }
 
         //-------------------------------------Check Ground-------------------------------------------
-        RaycastHit2D hit = Physics2D.Raycast(groundCheckLeft.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
-        RaycastHit2D hit2 = Physics2D.Raycast(groundCheckRight.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
-        RaycastHit2D hit3 = Physics2D.Raycast(groundCheckRight.position, Vector2.right, 0.12f, 1 << LayerMask.NameToLayer("Ground"));
-        if (hit.collider != null || hit2.collider != null || hit3.collider != null)
+        RaycastHit2D hitLeft = Physics2D.Raycast(groundCheckLeft.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
+        RaycastHit2D hitRight = Physics2D.Raycast(groundCheckRight.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
+        RaycastHit2D hitFront = Physics2D.Raycast(groundCheckRight.position, Vector2.right, 0.12f, 1 << LayerMask.NameToLayer("Ground"));
+        if (hitLeft.collider != null || hitRight.collider != null || hitFront.collider != null)
         {
             grounded = true;
             // A landing needs a grounded LateUpdate and an airborne frame since the last landing,
@@ -164,8 +164,8 @@ public class Player : MonoBehaviour {
         animPlayer.SetFloat("velocity", rigidPlayer.velocity.y);
         
         //check ground and set velocity animation radio
-        hit = Physics2D.Raycast(groundCheckLeft.position, Vector2.down, 0.8f, 1 << LayerMask.NameToLayer("Ground"));
-        if(hit.collider == null)
+        hitLeft = Physics2D.Raycast(groundCheckLeft.position, Vector2.down, 0.8f, 1 << LayerMask.NameToLayer("Ground"));
+        if(hitLeft.collider == null)
         {
             animPlayer.SetBool("isDistanceBig", true);
         }
@@ -184,10 +184,10 @@ public class Player : MonoBehaviour {
     /// </summary>
     void LateUpdate()
     {
-        RaycastHit2D hit = Physics2D.Raycast(groundCheckLeft.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
-        RaycastHit2D hit2 = Physics2D.Raycast(groundCheckRight.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
-        RaycastHit2D hit3 = Physics2D.Raycast(groundCheckRight.position, Vector2.right, 0.12f, 1 << LayerMask.NameToLayer("Ground"));
-        if (hit.collider != null || hit2.collider != null || hit3.collider != null)
+        RaycastHit2D hitLeft = Physics2D.Raycast(groundCheckLeft.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
+        RaycastHit2D hitRight = Physics2D.Raycast(groundCheckRight.position, Vector2.down, 0.14f, 1 << LayerMask.NameToLayer("Ground"));
+        RaycastHit2D hitFront = Physics2D.Raycast(groundCheckRight.position, Vector2.right, 0.12f, 1 << LayerMask.NameToLayer("Ground"));
+        if (hitLeft.collider != null || hitRight.collider != null || hitFront.collider != null)
         {
             wasGroundedLateFrame = true;
         }

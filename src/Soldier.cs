@@ -62,13 +62,13 @@ public class Soldier : MonoBehaviour {
 			if(scriptPlayer.GetStateAttack() != 0 || scriptPlayer.IsGround() == false){
 				scriptPlayer.HitObject();
 
-				ZombeDie();
+				ZombieDie();
 			}
 		}else if(tag == "light" || tag == "jar" || tag == "ItemBonus"){
 			// A thrown object counts only while it moves; one lying at rest does nothing.
 			if(coll.gameObject.GetComponent<Rigidbody2D >().velocity != Vector2.zero){
 
-				ZombeDie();
+				ZombieDie();
 			}
 		}
 	}
@@ -90,7 +90,7 @@ public class Soldier : MonoBehaviour {
 		}
 	}
 
-	private void ZombeDie(){
+	private void ZombieDie(){
 		
 		scriptPlayer.SetStateRun(StateRun.RunToWard);
 		for(int i = 0; i < pieceSoldiers.Length; i ++){

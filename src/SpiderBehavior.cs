@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SpiderBehavior : MonoBehaviour {
 
-	private TypeAttack 		typAttack;
+	private TypeAttack 		typeAttack;
 	private TypeZombie		typeZombie = TypeZombie.Spider;
 
 	private Transform 		tranSpider;
@@ -25,7 +25,7 @@ public class SpiderBehavior : MonoBehaviour {
 	private	float			velocityGo = -0.3f;
 
 	void Start(){
-		typAttack = TypeAttack.RightLeft;
+		typeAttack = TypeAttack.RightLeft;
 		tranSpider 	= this.gameObject.transform;
 		rigidSpider = this.gameObject.GetComponent<Rigidbody2D>();
 
@@ -37,7 +37,7 @@ public class SpiderBehavior : MonoBehaviour {
 	}
 
 	void Update(){
-		switch(typAttack){
+		switch(typeAttack){
 		case TypeAttack.RightLeft:
 			// The spider moves only when less than 6 units to the right of the player; it also
 			// moves when left of the player.

@@ -14,9 +14,9 @@ public class rotate : MonoBehaviour
 	{
 		// The angles are copied and reassigned because a property's Vector3 cannot be edited in
 		// place.
-		Vector3 tiplt = transform.localEulerAngles;
+		Vector3 angles = transform.localEulerAngles;
 		// Two degrees per frame, so the speed follows the frame rate.
-		tiplt.z += 2f;
-		transform.localEulerAngles = tiplt;
+		angles.z += 2f;
+		transform.localEulerAngles = angles;
 	}
 }
