@@ -33,7 +33,7 @@ public class BallBatAttack : MonoBehaviour {
 				if (coll.gameObject.GetComponent<Rigidbody2D>().velocity.y > -1.5f &&
                     coll.gameObject.GetComponent<Player>().GetStateAttack() != StateAttack.NULL) {
 					rotateBall = true;
-					(gameObject.GetComponent<Rigidbody2D>()).AddForce(new Vector2(4f, 14f), ForceMode2D.Impulse);
+					gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(4f, 14f), ForceMode2D.Impulse);
 				} else {
 					Die(coll.gameObject);
 				}

@@ -167,7 +167,7 @@ public class BatBehavior : MonoBehaviour {
 						}
 					}
 					if (!isFindBall) {
-						GameObject ballAttack = Instantiate (ballAttackPrefab, pointStartAttack.position, Quaternion.identity) as GameObject;
+						GameObject ballAttack = Instantiate (ballAttackPrefab, pointStartAttack.position, Quaternion.identity);
 						if (typeBat == TypeBat.BatRed) {
 							ballAttack.GetComponent<ParticleSystem>().startColor = new Color(1f, 0f, 0f, 147f / 255f);
 						} else if (typeBat == TypeBat.BatYellow) {

@@ -69,7 +69,7 @@ public class BoxCoin : MonoBehaviour
                     if (isFindCoinInBox == false)
                     {
                         Vector3 pos = gameObject.transform.position + new Vector3(Random.Range(-0.25f, 0.25f), Random.Range(-0.25f, 0.25f), 0f);
-                        GameObject coin = Instantiate(preCoin, pos, Quaternion.identity)as GameObject;
+                        GameObject coin = Instantiate(preCoin, pos, Quaternion.identity);
                         coin.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(min, max), Random.Range(4f, 7f)), ForceMode2D.Impulse);
                         coinInBox.Add(coin);
                     }

@@ -256,9 +256,8 @@ public class CanvasController : MonoBehaviour
 		{
 
 				string uuid = SystemInfo.deviceUniqueIdentifier;
-				string email;
 	
-				email = PlayerPrefs.GetString (Global._pf_email);
+				string email = PlayerPrefs.GetString (Global._pf_email);
 				string username = PlayerPrefs .GetString (Global._pf_name);
 				// Falls back to "Player" when no name is stored.
 				if (string.IsNullOrEmpty (username)) {

@@ -19,12 +19,12 @@ public class CreateBG : MonoBehaviour
 		// Lays three tiles edge to edge from this object's x. The third is kept as the rightmost
 		// tile for LoopBG.
 		for (int i = 0; i < 2; i++) {
-			GameObject clone = Instantiate (bgMaps [index], new Vector2 (xPos, 0), Quaternion.identity) as GameObject;
+			GameObject clone = Instantiate (bgMaps [index], new Vector2 (xPos, 0), Quaternion.identity);
 			clone.transform.parent = gameObject.transform;
 			xPos += widthBrick;
 		}
 		
-		bgXMax = Instantiate (bgMaps [index], new Vector2 (xPos, 0), Quaternion.identity) as GameObject;
+		bgXMax = Instantiate (bgMaps [index], new Vector2 (xPos, 0), Quaternion.identity);
 		bgXMax.transform.parent = gameObject.transform;
 		
 		BGFinal (index);

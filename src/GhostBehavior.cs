@@ -90,7 +90,7 @@ public class GhostBehavior : MonoBehaviour {
 				} 
 			}
 			if (!isHave) {
-				GameObject bullet = Instantiate (boomerangPrefab, pointStartAttack.position, Quaternion.identity) as GameObject;
+				GameObject bullet = Instantiate (boomerangPrefab, pointStartAttack.position, Quaternion.identity);
 				if (typeGhost == TypeGhost.Green) {
 					// Only newly created projectiles get the green tint; reused ones were tinted
 					// when created.

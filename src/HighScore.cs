@@ -105,7 +105,7 @@ public class HighScore : MonoBehaviour
         {
             ButtonLoad.SetActive(false);
             XDocument doc = XDocument.Parse(www.text);
-            string str_count = doc.Descendants("results").Select(x => (string)x.Attribute("count").Value).ToList()[0];
+            string str_count = doc.Descendants("results").Select(x => x.Attribute("count").Value).ToList()[0];
             count = int.Parse(str_count);
             this.countpage = (count + 29) / 30;
             StartCoroutine(GetMyScore(url_myscore + mark));
@@ -153,7 +153,7 @@ public class HighScore : MonoBehaviour
 
                 if (PlayerPrefs.GetInt(Global._pf_my_page) == this.searchpage)
                 {
-                    string str_score = doc.Descendants("items").Select(x => (string)x.Element("score").Value).Take(1).ToArray()[0];
+                    string str_score = doc.Descendants("items").Select(x => x.Element("score").Value).Take(1).ToArray()[0];
                     int score = int.Parse(str_score);
                     if (score > PlayerPrefs.GetInt(Global._pf_max_score))
                     {
@@ -165,7 +165,7 @@ public class HighScore : MonoBehaviour
                     }
                 }
 
-                var item = doc.Descendants("items").Where(x => (string)x.Element("mark").Value == mark).Select(x => (InfoPlayer)new InfoPlayer
+                var item = doc.Descendants("items").Where(x => x.Element("mark").Value == mark).Select(x => new InfoPlayer
                 {
                     Id = x.Element("id").Value,
                     Name = x.Element("name").Value,
@@ -267,7 +267,7 @@ public class HighScore : MonoBehaviour
 
             Image img = item.GetComponent<Image>();
             img.fillOrigin = (i % 2 == 0) ? 0 : 1;
-            StartCoroutine(finish(0, img, ListPlayer[i], (i == ListPlayer.Count - 1) ? true : false));
+            StartCoroutine(finish(0, img, ListPlayer[i], i == ListPlayer.Count - 1));
         }
     }
 
@@ -381,14 +381,13 @@ public class HighScore : MonoBehaviour
 
     void UpHightScore()
     {
-        string url;
         string email = PlayerPrefs.GetString(Global._pf_email);
         string _name = PlayerPrefs.GetString(Global._pf_name);
         if (string.IsNullOrEmpty(_name))
         {
             _name = "Player";
         }
-        url = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(_name), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(email), Global.id);
+        string url = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(_name), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(email), Global.id);
         StartCoroutine(PostHightScore(url));
     }
 

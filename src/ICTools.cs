@@ -3,7 +3,7 @@ public class ICTools : MonoBehaviour
 {
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab);
         if (go != null && parent != null)
         {
             Transform t = go.transform;

@@ -102,7 +102,7 @@ public class LoopMap : MonoBehaviour {
                 posX = posOrigin.x;
                 posY += sizeOfCoin.y + 0.1f;
             }
-            GameObject coin = Instantiate(prefCoin, new Vector2(posX, posY), Quaternion.identity) as GameObject;
+            GameObject coin = Instantiate(prefCoin, new Vector2(posX, posY), Quaternion.identity);
             // Every coin is parented under the first coin point, whichever point it was spawned
             // from, so pointSpawnCoin must not be empty.
             coin.transform.parent = pointSpawnCoin[0].transform;
@@ -114,7 +114,7 @@ public class LoopMap : MonoBehaviour {
         if (prefSpawn == null) {
             return;
         }
-        GameObject clone = Instantiate(prefSpawn, pointSpawns.position, Quaternion.identity) as GameObject;
+        GameObject clone = Instantiate(prefSpawn, pointSpawns.position, Quaternion.identity);
         clone.transform.parent = pointSpawns.transform;
     }
 
@@ -123,7 +123,7 @@ public class LoopMap : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < pointSpawns.Length; i++) {
-			GameObject clone = Instantiate(prefSpawn, pointSpawns[i].position, Quaternion.identity) as GameObject;
+			GameObject clone = Instantiate(prefSpawn, pointSpawns[i].position, Quaternion.identity);
 			clone.transform.parent = pointSpawns[i].transform;
 		}
 	}
@@ -135,8 +135,7 @@ public class LoopMap : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < pointSpawnZombie.Length; i++) {
-			GameObject zombie = Instantiate(prefZombie[i], pointSpawnZombie[i].position, Quaternion.identity) 
-				as GameObject;
+			GameObject zombie = Instantiate(prefZombie[i], pointSpawnZombie[i].position, Quaternion.identity);
 			zombie.transform.parent = pointSpawnZombie[i].transform;
 		}
 	}
@@ -151,41 +150,39 @@ public class LoopMap : MonoBehaviour {
         }
         for (int i = 0; i < pointSpawnGroundStart.Length; i++) {
             //Point Start -- Point 1 -- Point 2 ...
-            GameObject groundStart = Instantiate(prefGroundStart, pointSpawnGroundStart[i].position, Quaternion.identity)
-                as GameObject;
+            GameObject groundStart = Instantiate(prefGroundStart, pointSpawnGroundStart[i].position, Quaternion.identity);
             groundStart.transform.parent = pointSpawnGroundStart[i];
             // Mid pieces are stepped 0.015 narrower than their sprite, and joints are pulled in
             // another 0.015, so neighbouring tiles overlap slightly instead of leaving seams.
-            float sizeGroundMidX = (prefGroundMid.GetComponent<SpriteRenderer>().bounds).size.x - 0.015f;
-            float sizeGroundStartX = (prefGroundStart.GetComponent<SpriteRenderer>().bounds).size.x;
+            float sizeGroundMidX = prefGroundMid.GetComponent<SpriteRenderer>().bounds.size.x - 0.015f;
+            float sizeGroundStartX = prefGroundStart.GetComponent<SpriteRenderer>().bounds.size.x;
             // The first mid centre sits half a start width plus half a mid width right of the
             // start centre. For example, a start of width 2 and a mid of width 1 (step 0.985) at x
             // = 0 gives a first mid at 1 + 0.4925 - 0.015 = 1.4775.
             float posX = pointSpawnGroundStart[i].position.x + sizeGroundStartX / 2 + sizeGroundMidX / 2 - 0.015f;
             float posY = pointSpawnGroundStart[i].position.y;
             for (int j = 0; j < numbGroundMid[i]; j++) {
-                GameObject groundMid = Instantiate(prefGroundMid, new Vector2(posX, posY), Quaternion.identity)
-                    as GameObject;
+                GameObject groundMid = Instantiate(prefGroundMid, new Vector2(posX, posY), Quaternion.identity);
                 groundMid.transform.parent = pointSpawnGroundStart[i];
                 posX += sizeGroundMidX;
             }
             // Only the last ground run ends with prefGroundEndToSpawnNext; every earlier run ends
             // with the plain end piece.
             if (i==(pointSpawnGroundStart.Length-1) ) {
-                float sizeGroundEndToSpawnNextX = (prefGroundEndToSpawnNext.GetComponent<SpriteRenderer>().bounds).size.x
+                float sizeGroundEndToSpawnNextX = prefGroundEndToSpawnNext.GetComponent<SpriteRenderer>().bounds.size.x
                     - 0.015f;
                 // posX has already moved one step past the last mid, so stepping back half a mid
                 // and forward half an end piece puts the end piece flush against the last mid.
                 posX = posX - sizeGroundMidX / 2 + sizeGroundEndToSpawnNextX / 2;
                 GameObject groundEnd = Instantiate(prefGroundEndToSpawnNext, new Vector2(posX, posY), 
-                    Quaternion.identity) as GameObject;
+                    Quaternion.identity);
                 groundEnd.transform.parent = pointSpawnGroundStart[i];
             } else {
-                float sizeGroundEndX = (prefGroundEnd.GetComponent<SpriteRenderer>().bounds).size.x
+                float sizeGroundEndX = prefGroundEnd.GetComponent<SpriteRenderer>().bounds.size.x
                     - 0.015f;
                 posX = posX - sizeGroundMidX / 2 + sizeGroundEndX / 2;
                 GameObject groundEnd = Instantiate(prefGroundEnd, new Vector2(posX, posY),
-                    Quaternion.identity) as GameObject;
+                    Quaternion.identity);
                 groundEnd.transform.parent = pointSpawnGroundStart[i];
             }
         }
@@ -202,7 +199,7 @@ public class LoopMap : MonoBehaviour {
 		}
 		for (int i = 0; i < pointSpawnNotLoopOW.Length; i++) {
 			GameObject platform = Instantiate(prefNotLoopOW, pointSpawnNotLoopOW[i].position, 
-				pointSpawnNotLoopOW[i].rotation) as GameObject;
+				pointSpawnNotLoopOW[i].rotation);
 			platform.transform.parent = pointSpawnNotLoopOW[i].transform;
 		}
 	}
@@ -216,21 +213,21 @@ public class LoopMap : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < pointSpawnLoopOW.Length; i++) {
-			GameObject platformStart = Instantiate(prefLoopStartOW, pointSpawnLoopOW[i].position, Quaternion.identity) as GameObject;
+			GameObject platformStart = Instantiate(prefLoopStartOW, pointSpawnLoopOW[i].position, Quaternion.identity);
 			platformStart.transform.parent = pointSpawnLoopOW[i].transform;
-			float sizeGroundStartX = (prefLoopStartOW.GetComponent<SpriteRenderer>().bounds).size.x;
-			float sizeGroundMidX = (prefLoopMidOW.GetComponent<SpriteRenderer>().bounds).size.x - 0.015f;
+			float sizeGroundStartX = prefLoopStartOW.GetComponent<SpriteRenderer>().bounds.size.x;
+			float sizeGroundMidX = prefLoopMidOW.GetComponent<SpriteRenderer>().bounds.size.x - 0.015f;
 			float posX = pointSpawnLoopOW[i].position.x + sizeGroundStartX / 2 + sizeGroundMidX / 2 - 0.015f;
 			float posY = pointSpawnLoopOW[i].position.y;
 			for (int j = 0; j < numbMidLoopOW[i]; j++) {
-				GameObject platformMid = Instantiate(prefLoopMidOW, new Vector2(posX, posY), Quaternion.identity) as GameObject;
+				GameObject platformMid = Instantiate(prefLoopMidOW, new Vector2(posX, posY), Quaternion.identity);
 				// Mids and the right cap are parented to the spawn point's parent, not the point
 				// itself; the left cap is parented to the point.
 				platformMid.transform.parent = pointSpawnLoopOW[i].parent;
 				posX += sizeGroundMidX;
 			}
 			posX = posX - sizeGroundMidX / 2 + sizeGroundStartX / 2 - 0.015f;
-			GameObject platformEnd = Instantiate(prefLoopStartOW, new Vector2(posX, posY), Quaternion.identity) as GameObject;
+			GameObject platformEnd = Instantiate(prefLoopStartOW, new Vector2(posX, posY), Quaternion.identity);
 			platformEnd.transform.parent = pointSpawnLoopOW[i].parent;
 			// Negating the x scale flips the start cap so it faces the other way as the closing
 			// end.
@@ -259,9 +256,9 @@ public class LoopMap : MonoBehaviour {
 			// the fire prefab is null-checked, so a missing green prefab matters only when there
 			// are two or more points.
 			if (i % 2 == 0) {
-				obstacle = Instantiate(prefObstacleFire, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation) as GameObject;
+				obstacle = Instantiate(prefObstacleFire, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation);
 			} else {
-				obstacle = Instantiate(prefObstacleGreen, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation) as GameObject;
+				obstacle = Instantiate(prefObstacleGreen, pointSpawnObstacle[i].position, pointSpawnObstacle[i].rotation);
 			}
 			obstacle.transform.parent = pointSpawnObstacle[i].transform;
 		}

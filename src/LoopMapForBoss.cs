@@ -20,11 +20,11 @@ public class LoopMapForBoss : MonoBehaviour {
     private GameObject groundEnd;
 
     void Start() {
-        boss = Instantiate(prefBoss, pointSpawnBoss.position, Quaternion.identity) as GameObject;
+        boss = Instantiate(prefBoss, pointSpawnBoss.position, Quaternion.identity);
         // Widths use the same 0.015 overlap as the regular ground so the extended tiles join
         // without seams.
-        widthGroundMid = (prefGroundMid.GetComponent<SpriteRenderer>().bounds).size.x - 0.015f;
-        widthGroundEnd = (prefGroundEndToSpawnNext.GetComponent<SpriteRenderer>().bounds).size.x - 0.015f;
+        widthGroundMid = prefGroundMid.GetComponent<SpriteRenderer>().bounds.size.x - 0.015f;
+        widthGroundEnd = prefGroundEndToSpawnNext.GetComponent<SpriteRenderer>().bounds.size.x - 0.015f;
         posYGround = pointSpawnGroundStart.position.y;
         SpawnGround();
     }
@@ -33,20 +33,18 @@ public class LoopMapForBoss : MonoBehaviour {
         if (prefGroundStart == null) {
             return;
         }
-        GameObject groundStart = Instantiate(prefGroundStart, pointSpawnGroundStart.position, Quaternion.identity)
-                as GameObject;
+        GameObject groundStart = Instantiate(prefGroundStart, pointSpawnGroundStart.position, Quaternion.identity);
         groundStart.transform.parent = pointSpawnGroundStart;
-        float sizeGroundStartX = (prefGroundStart.GetComponent<SpriteRenderer>().bounds).size.x;
+        float sizeGroundStartX = prefGroundStart.GetComponent<SpriteRenderer>().bounds.size.x;
         posXGround = pointSpawnGroundStart.position.x + sizeGroundStartX / 2 + widthGroundMid  / 2 - 0.015f;
         for (int j = 0; j < numbGroundMid; j++) {
-            GameObject groundMid = Instantiate(prefGroundMid, new Vector2(posXGround, posYGround), Quaternion.identity)
-                as GameObject;
+            GameObject groundMid = Instantiate(prefGroundMid, new Vector2(posXGround, posYGround), Quaternion.identity);
             groundMid.transform.parent = pointSpawnGroundStart;
             posXGround += widthGroundMid;
         }
         float posXGroundEnd = posXGround - widthGroundMid / 2 + widthGroundEnd / 2;
         groundEnd = Instantiate(prefGroundEndToSpawnNext, new Vector2(posXGroundEnd, posYGround),
-            Quaternion.identity) as GameObject;
+            Quaternion.identity);
         groundEnd.transform.parent = pointSpawnGroundStart;
         // Resets the shared extension offset for this arena; LoopGround then adds one mid width
         // for each extension.

@@ -21,19 +21,16 @@ public class cls_public : MonoBehaviour {
 	
 	public static string getEmail()
 	{
-		string str = string.Empty;
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		str = jo.Call<string>("getEmail");
-		return str;
+		return jo.Call<string>("getEmail");
 	}
 	
 	public static string getName()
 	{
-		string str = string.Empty;
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		 str = jo.Call<string>("getName");
+		string str = jo.Call<string>("getName");
 		PlayerPrefs.SetString(Global._pf_name,str);
 		return str;
 	}
