@@ -93,7 +93,7 @@ public class BigEyeBehavior : MonoBehaviour {
 		if (tag == "Player") {
 			// An attacking or airborne player kills the creature and is pushed forward; a
 			// grounded, idle player is stopped and the explosion set up here kills them next frame.
-			if (scriptPlayer.GetStateAttack() != 0 || !scriptPlayer.IsGround()) {
+			if (scriptPlayer.GetStateAttack() != StateAttack.NULL || !scriptPlayer.IsGround()) {
 				scriptPlayer.HitObject();
 				scriptPlayer.SetStateRun(StateRun.RunToWard);
 				ZombieDie ();

@@ -55,7 +55,7 @@ public class Boss3 : MonoBehaviour {
 		if (coll.gameObject.tag == "Player") {
 			// A touch while the player attacks costs the boss a hit, knocks it back 80 and stops
 			// its attack; otherwise the player dies.
-			if (scriptPlayer.GetStateAttack () != 0) {
+			if (scriptPlayer.GetStateAttack () != StateAttack.NULL) {
 				ZombieDie ();
 				rigidBoss3.AddForce (new Vector2 (80, 0));
 				animBoss3.SetBool ("attack", false);

@@ -76,7 +76,7 @@ public class Boss4 : MonoBehaviour {
 		string tag = coll.gameObject.tag;
 		if (tag == "Player") {
 			// playerAttacked limits damage to one hit per contact; OnTriggerExit2D resets it.
-			if (scriptPlayer.GetStateAttack() != 0 && !playerAttacked) {
+			if (scriptPlayer.GetStateAttack() != StateAttack.NULL && !playerAttacked) {
 				playerAttacked = true;
 				scriptPlayer.HitObject ();
 				ZombieDie ();

@@ -23,7 +23,7 @@ public class Box : MonoBehaviour
         // Player is fetched before the tag check; non-player colliders give null but are filtered
         // by the tag test first.
         Player player = coll.gameObject.GetComponent<Player>();
-        if (coll.gameObject.tag == "Player" && player.GetStateAttack() != 0)
+        if (coll.gameObject.tag == "Player" && player.GetStateAttack() != StateAttack.NULL)
         {
             coll.gameObject.GetComponent<Player>().HitObject();
             for (int i = 0; i < pieces.Length; i++)

@@ -28,7 +28,7 @@ public class BoxCoin : MonoBehaviour
             int stateAttack = player.GetStateAttack();
             // Breaks when attacking or when the hero is airborne, so jumping into it from below
             // also works.
-            if (stateAttack != 0 || player.IsGround() == false)
+            if (stateAttack != StateAttack.NULL || player.IsGround() == false)
             {
                 coll.gameObject.GetComponent<Player>().HitObject();
                 float min, max;

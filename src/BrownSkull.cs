@@ -40,7 +40,7 @@ public class BrownSkull : MonoBehaviour {
 	private void EmitFire () {
 		int stateAttack = scriptPlayer.GetStateAttack();
 		// Attack states 0, 3 and 4 knock the player back low; all others knock back high.
-		if (stateAttack == 3 || stateAttack == 4 || stateAttack == 0) {
+		if (stateAttack == 3 || stateAttack == 4 || stateAttack == StateAttack.NULL) {
 			scriptPlayer.SetStateRun(StateRun.RunBackLow);
 		} else {
 			scriptPlayer.SetStateRun(StateRun.RunBackHigh);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class CFX_Demo_RandomDir : MonoBehaviour {	
-	public Vector3 min = new Vector3(0, 0, 0);
+	public Vector3 min = Vector3.zero;
 	public Vector3 max = new Vector3(0, 360, 0);
 	
 	void Awake () {

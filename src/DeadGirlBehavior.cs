@@ -82,7 +82,7 @@ public class DeadGirlBehavior : MonoBehaviour {
 		if (tagObject == "Player") {
 			// The player wins while attacking (any non-zero state) or while airborne, which covers
 			// being jumped on.
-			if (script.GetStateAttack () != 0 || !script.IsGround()) {
+			if (script.GetStateAttack () != StateAttack.NULL || !script.IsGround()) {
 				script.SetStateRun (StateRun.RunToWard);
 				script.HitObject ();
 				ZombieDie (script);

@@ -77,7 +77,7 @@ public class DeadManBehavior : MonoBehaviour {
 			// Halted before the outcome is known, so the monster freezes whether it dies or kills.
 			move = false;
 			rigidDeadMan.velocity = Vector2.zero;
-			if (script.GetStateAttack () != 0 || !script.IsGround()) {
+			if (script.GetStateAttack () != StateAttack.NULL || !script.IsGround()) {
 				script.SetStateRun (StateRun.RunToWard);
 				script.HitObject ();
 				ZombieDie (script);

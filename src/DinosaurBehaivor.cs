@@ -73,7 +73,7 @@ public class DinosaurBehaivor : MonoBehaviour {
         if (tagObject == "MainCamera") {
             Destroy(gameObject);
         } else if (tagObject == "Player") {
-			if (scriptPlayer.GetStateAttack () != 0 || !scriptPlayer.IsGround()) {
+			if (scriptPlayer.GetStateAttack () != StateAttack.NULL || !scriptPlayer.IsGround()) {
 				scriptPlayer.HitObject ();
 				scriptPlayer.SetStateRun (StateRun.RunToWard);
 				ZombieDie ();

@@ -109,7 +109,7 @@ public class GhostBehavior : MonoBehaviour {
 		string tagObject = coll.gameObject.tag;
 
 		if (tagObject == "Player") {
-			if (scriptPlayer.GetStateAttack () != 0 || !scriptPlayer.IsGround()) {
+			if (scriptPlayer.GetStateAttack () != StateAttack.NULL || !scriptPlayer.IsGround()) {
 				scriptPlayer.HitObject ();
 				scriptPlayer.SetStateRun (StateRun.RunToWard);
 				ZombieDie ();

@@ -19,7 +19,7 @@ public class Jar : MonoBehaviour
     void OnTriggerStay2D(Collider2D coll)
     {
         Player player = coll.gameObject.GetComponent<Player>();
-        if(coll.gameObject.tag == "Player" && player.GetStateAttack() != 0)
+        if(coll.gameObject.tag == "Player" && player.GetStateAttack() != StateAttack.NULL)
         {
             coll.gameObject.GetComponent<Player>().HitObject();
             canRotate = true;

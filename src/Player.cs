@@ -67,8 +67,8 @@ public class Player : MonoBehaviour {
         rigidPlayer = GetComponent<Rigidbody2D>();
         animPlayer = GetComponent<Animator>();
         audioPlayers = GetComponents<AudioSource>();
-        stateAttackLast = 0;
-        stateAttackCurrent = 0;
+        stateAttackLast = StateAttack.NULL;
+        stateAttackCurrent = StateAttack.NULL;
         speed = MOVEMENT_SPEED_DEFAULT;
         stateRun = StateRun.Idle;
         // ManagerMusic is created here rather than found, so each sound check asks it for the
@@ -85,7 +85,7 @@ public class Player : MonoBehaviour {
             case StateRun.Idle:
                 // Velocity is only zeroed when not attacking, so an attack started while idle
                 // keeps its force.
-                if (stateAttackCurrent == 0)
+                if (stateAttackCurrent == StateAttack.NULL)
                 {
                     rigidPlayer.velocity = Vector2.zero;
                 }
@@ -269,7 +269,7 @@ public class Player : MonoBehaviour {
     }
     public void FinishAttack()
     {
-        stateAttackCurrent = 0;
+        stateAttackCurrent = StateAttack.NULL;
         animPlayer.SetInteger("attack", stateAttackCurrent);
     }
 
@@ -366,11 +366,11 @@ public class Player : MonoBehaviour {
             else
             {
                 flicker = true;
-                spritePlayer.color = new Color(1f, 1f, 1f, 1f);
+                spritePlayer.color = Color.white;
             }
             yield return new WaitForSeconds(0.05f);
         }
-        spritePlayer.color = new Color(1f, 1f, 1f, 1f);
+        spritePlayer.color = Color.white;
     }
     private IEnumerator ChangeSmall()
     {
@@ -389,11 +389,11 @@ public class Player : MonoBehaviour {
             else
             {
                 flicker = true;
-                spritePlayer.color = new Color(1f, 1f, 1f, 1f);
+                spritePlayer.color = Color.white;
             }
             yield return new WaitForSeconds(0.05f);
         }
-        spritePlayer.color = new Color(1f, 1f, 1f, 1f);
+        spritePlayer.color = Color.white;
         isHugo = false;
     }
     public void SoundDieZombie(TypeZombie typeZombie)

@@ -59,7 +59,7 @@ public class Soldier : MonoBehaviour {
 		if(tag == "Player"){
 			// Contact kills the soldier only if the player is attacking or airborne; a grounded,
 			// non-attacking player is handled by Attack instead.
-			if(scriptPlayer.GetStateAttack() != 0 || scriptPlayer.IsGround() == false){
+			if(scriptPlayer.GetStateAttack() != StateAttack.NULL || scriptPlayer.IsGround() == false){
 				scriptPlayer.HitObject();
 
 				ZombieDie();
@@ -137,6 +137,6 @@ public class Soldier : MonoBehaviour {
 			case 1: return new Color(1f, 0.867f, 0.309f, 1f);
 
 		}
-		return new Color(255f/255f, 255f/255f, 255f/255f, 255f/255f);
+		return Color.white;
 	}
 }

@@ -83,7 +83,7 @@ public class SpiderBehavior : MonoBehaviour {
 				break;
 			case "Player":
 				// Unlike the soldier, a grounded, non-attacking player dies on first contact.
-				if(scriptPlayer.GetStateAttack() != 0 || scriptPlayer.IsGround() == false){
+				if(scriptPlayer.GetStateAttack() != StateAttack.NULL || scriptPlayer.IsGround() == false){
 					scriptPlayer.HitObject();
 					scriptPlayer.SetStateRun(StateRun.RunToWard);
 

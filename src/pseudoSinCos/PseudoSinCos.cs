@@ -16,9 +16,8 @@ public class PseudoSinCos
 			
 			for (int angle = 0; angle < 360; angle++)
 			{
-				// 0.017453292 is pi/180, converting whole degrees to radians.
-				SinArray[angle] = Mathf.Sin(angle * 0.017453292f);
-				CosArray[angle] = Mathf.Cos(angle * 0.017453292f);
+				SinArray[angle] = Mathf.Sin(angle * Mathf.Deg2Rad);
+				CosArray[angle] = Mathf.Cos(angle * Mathf.Deg2Rad);
 			}
 	}
 }
