@@ -86,7 +86,7 @@ public class CanvasController : MonoBehaviour
 						// The best score is saved and uploaded only when it is beaten.
 						if (coin > scoreInformation.GetCoin (SelectController.levelSelect)) {
 								scoreInformation.SetCoin (SelectController.levelSelect, coin);  
-								UpHightScore ();
+								UpHighScore ();
 						}
 						int coinNow = scoreInformation.GetCoin (SelectController.levelSelect);
 						pGamOver.transform.FindChild ("txtBestScore").GetComponent<Text> ().text = "Your Best Score : " + coinNow;
@@ -193,7 +193,7 @@ public class CanvasController : MonoBehaviour
 				isGameOverOrNext = true;
 				if (coin > scoreInformation.GetCoin (SelectController.levelSelect)) {
 						scoreInformation.SetCoin (SelectController.levelSelect, coin);
-						UpHightScore ();
+						UpHighScore ();
 				}
 				// Lives left are saved per level, and the star count is derived from them.
 				scoreInformation.SetLife (SelectController.levelSelect, life);
@@ -245,14 +245,14 @@ public class CanvasController : MonoBehaviour
 				btnAttackHor.GetComponent<Image> ().raycastTarget = can;
 		}
 	
-		IEnumerator PostHightScore (string _url)
+		IEnumerator PostHighScore (string _url)
 		{
 				// The response is not read. The coroutine only waits for the request to finish.
 				WWW hs_get = new WWW (_url);
 				yield return hs_get;
 		}
 	
-		void UpHightScore ()
+		void UpHighScore ()
 		{
 
 				string uuid = SystemInfo.deviceUniqueIdentifier;
@@ -265,6 +265,6 @@ public class CanvasController : MonoBehaviour
 				}
 				// Sends the total coins, name, device id, email and Global.id, each escaped for the URL.
 				string url = string.Format (Global.url_up, scoreInformation.GetTotalCoin (), Uri.EscapeDataString (username), uuid, Uri.EscapeDataString (email), Global.id);
-				StartCoroutine (PostHightScore (url));
+				StartCoroutine (PostHighScore (url));
 		}
 }

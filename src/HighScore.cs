@@ -373,13 +373,13 @@ public class HighScore : MonoBehaviour
         LoadPage1();
     }
 
-    private IEnumerator PostHightScore(string _url)
+    private IEnumerator PostHighScore(string _url)
     {
         WWW hs_get = new WWW(_url);
         yield return hs_get;
     }
 
-    void UpHightScore()
+    void UpHighScore()
     {
         string email = PlayerPrefs.GetString(Global._pf_email);
         string _name = PlayerPrefs.GetString(Global._pf_name);
@@ -388,7 +388,7 @@ public class HighScore : MonoBehaviour
             _name = "Player";
         }
         string url = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(_name), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(email), Global.id);
-        StartCoroutine(PostHightScore(url));
+        StartCoroutine(PostHighScore(url));
     }
 
     public static string getEmail()
